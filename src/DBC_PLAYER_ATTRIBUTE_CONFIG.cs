@@ -1,0 +1,6 @@
+public class DBC_PLAYER_ATTRIBUTE_CONFIG
+{
+    public int PlayerType;
+    public float moveSpeed;
+    public float recoverRate;
+}

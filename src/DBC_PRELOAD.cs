@@ -1,0 +1,5 @@
+public class DBC_PRELOAD
+{
+    public int id;
+    public string loadPath;
+}

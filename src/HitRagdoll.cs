@@ -1,0 +1,70 @@
+using UnityEngine;
+
+public class HitRagdoll : MonoBehaviour
+{
+    public Character Parent;
+    float stayTime = 0;
+    void OnTriggerEnter(Collider other)
+    {
+        if (other.gameObject.layer == 13 && other.enabled && Parent is Monster && !Parent.IsDead())
+        {
+            if (other.gameObject.tag.Equals("Weapon"))
+            {
+                Weapon weapon = other.gameObject.GetComponent<Weapon>();
+                if (weapon != null && weapon.Skill != null)
+                {
+                    Parent.OnSkillEnter(weapon.Skill, weapon.Owner);
+                }
+            }
+            else
+            {
+                SkillSpell skillSpell = other.gameObject.GetComponent<SkillSpell>();
+                if (skillSpell != null && string.IsNullOrEmpty(skillSpell.SkillParticle.particle2Name))
+                {
+                    Parent.OnSkillEnter(skillSpell.SkillCfg, skillSpell.Owner);
+                }
+                else
+                {
+                    SkillExplosion explosion = other.gameObject.GetComponent<SkillExplosion>();
+                    if (explosion != null)
+                    {
+                        Parent.OnSkillEnter(explosion.SkillCfg, explosion.Owner);
+                    }
+                    else
+                    {
+                        return;
+                    }
+                }
+            }
+            other.enabled = false;
+        }
+    }
+    void OnCollisionStay(Collision collision)
+    {       
+        bool flag = false;
+        foreach (ContactPoint contact in collision.contacts)
+        {
+            if (contact.otherCollider.gameObject.layer == 0)
+            {
+                flag = true;
+                stayTime += TimeSystem.Instance.GetDeltaTime();
+                break;
+            }
+        }
+        if (flag && stayTime > 1f)
+        {
+            CommandBase cmd = Parent.aiManager.GetCurrentCmd();
+            if (cmd is CommandState && !cmd.Finish)
+            {
+                CommandState cmd_1 = (CommandState)cmd;
+                if (cmd_1.state is Floating)
+                {
+                    cmd_1.state.Finish = true;
+                }
+            }
+        }
+    }
+    public void reset() {
+        this.stayTime = 0;
+    }
+}
