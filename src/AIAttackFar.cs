@@ -6,7 +6,6 @@
  * its attack target type is the tower.
  */
 using System;
-using DBDataDefine;
 using UnityEngine;
 
 /// <summary>

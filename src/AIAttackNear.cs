@@ -6,7 +6,6 @@
  * and lastFarAttackTime is the only cooldown state.
  */
 using System;
-using DBDataDefine;
 using UnityEngine;
 
 /// <summary>

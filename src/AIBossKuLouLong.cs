@@ -1,6 +1,5 @@
 using UnityEngine;
 using DBSystem;
-using DBDataType;
 
 
 public class AIBossKuLouLong :AIBase {
@@ -14,7 +13,7 @@ public class AIBossKuLouLong :AIBase {
 	DBC_SKILL_CFG currentSkill;
 
 	public AIBossKuLouLong():base() {
-		DBC.COMMON_DBC data = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DB_ENUM.skill_build);
+		DBC.COMMON_DBC data = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG);
 		skillAttack = data.Search_Index_EQU<DBC_SKILL_CFG>(618 + LevelManager.Instance.CurrentLevelHard - 1);
 		skillBite = data.Search_Index_EQU<DBC_SKILL_CFG>(621 + LevelManager.Instance.CurrentLevelHard - 1);
 		skillSwoop = data.Search_Index_EQU<DBC_SKILL_CFG>(624 + LevelManager.Instance.CurrentLevelHard - 1);

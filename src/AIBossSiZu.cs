@@ -6,7 +6,6 @@
  * looked up with an offset for the current level difficulty.
  */
 using System;
-using DBDataDefine;
 using UnityEngine;
 
 /// <summary>
@@ -37,7 +36,7 @@ public class AIBossSiZu : AIBase
 
     public AIBossSiZu()
     {
-        DBC.COMMON_DBC skillDBC = DBSystem.CDataBaseSystem.Instance.GetDataBase(DBFileNameEnumerator.Skill);
+        DBC.COMMON_DBC skillDBC = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG);
 
         // 普通普攻 近身
         skillAttack = skillDBC.Search_Index_EQU<DBC_SKILL_CFG>(201 + LevelManager.Instance.CurrentLevelHard - 1);

@@ -5,7 +5,6 @@
  * started, so each call checks the death timer first, then the cast timer, then distance. The
  * skill is looked up once, at construction, from the current level difficulty.
  */
-using DBDataDefine;
 using UnityEngine;
 
 /// <summary>
@@ -26,7 +25,7 @@ public class AIBossSuicide : AIBase
 
     public AIBossSuicide()
     {
-        DBC.COMMON_DBC skillDBC = DBSystem.CDataBaseSystem.Instance.GetDataBase(DBFileNameEnumerator.Skill);
+        DBC.COMMON_DBC skillDBC = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG);
         // The index moves one entry per difficulty level: difficulty 1 uses 208 and difficulty 3
         // uses 210.
         skillSuicide = skillDBC.Search_Index_EQU<DBC_SKILL_CFG>(208 + LevelManager.Instance.CurrentLevelHard - 1);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DBSystem;
-using DBDataType;
 
 
 public class AIDuYan :AIBase {
@@ -16,7 +15,7 @@ public class AIDuYan :AIBase {
 	int callPuppetId;	
 	
 	public AIDuYan() : base(){
-		DBC.COMMON_DBC data = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DB_ENUM.skill_build);
+		DBC.COMMON_DBC data = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG);
 		attack = data.Search_Index_EQU<DBC_SKILL_CFG>(644 + LevelManager.Instance.CurrentLevelHard - 1);
 		skillSwap = data.Search_Index_EQU<DBC_SKILL_CFG>(647 + LevelManager.Instance.CurrentLevelHard - 1);
 		skillChase = data.Search_Index_EQU<DBC_SKILL_CFG>(650 + LevelManager.Instance.CurrentLevelHard - 1);

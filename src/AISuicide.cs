@@ -5,7 +5,6 @@
  * seen.
  */
 using System;
-using DBDataDefine;
 using UnityEngine;
 
 /// <summary>
@@ -16,7 +15,7 @@ public class AISuicide : AIBase
     public AISuicide()
         : base()
     {
-        DBC.COMMON_DBC skillDBC = DBSystem.CDataBaseSystem.Instance.GetDataBase(DBFileNameEnumerator.Skill);
+        DBC.COMMON_DBC skillDBC = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG);
 
         // 自爆技能
         skillSuicide = skillDBC.Search_Index_EQU<DBC_SKILL_CFG>(208);

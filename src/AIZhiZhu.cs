@@ -17,7 +17,7 @@ public class AIZhiZhu : AIBase {
     bool Hp30Percent = false;
 
 	public AIZhiZhu() : base(){
-		DBC.COMMON_DBC data = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DB_ENUM.skill_build);
+		DBC.COMMON_DBC data = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG);
 		attack1 = data.Search_Index_EQU<DBC_SKILL_CFG>(628 + LevelManager.Instance.CurrentLevelHard - 1);
 		attack2 = data.Search_Index_EQU<DBC_SKILL_CFG>(631 + LevelManager.Instance.CurrentLevelHard - 1);
 		skillSwoop = data.Search_Index_EQU<DBC_SKILL_CFG>(634 + LevelManager.Instance.CurrentLevelHard - 1);

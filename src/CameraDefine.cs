@@ -15,3 +15,8 @@ public enum BuffType
     SuckBlood = 30,
     SuckMana = 35,
 }
+
+public enum UITipType
+{
+    UITIP_CHANGE_HERO = 1,
+}

@@ -97,7 +97,7 @@ public class CommandSkill : CommandBase {
 		}
 
 		if (skillInfo.selfBufferIndex >= 0) {
-			DBC.COMMON_DBC buffData = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DBSystem.DB_ENUM.buff_build);
+			DBC.COMMON_DBC buffData = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_BUFF_CFG);
 			DBC_BUFF_CFG buff = buffData.Search_Index_EQU<DBC_BUFF_CFG>(skillInfo.selfBufferIndex);
 			Me.buffManager.AddBuff(buff);
 		}
@@ -250,11 +250,11 @@ public class CommandSkill : CommandBase {
 
 			flyDir.y = 0;
 			go.transform.rotation = Quaternion.LookRotation(flyDir);
-			if(go.layer != (int)SpellUtil.GameLayer.Damage) {
-				if(Me.gameObject.layer == (int)SpellUtil.GameLayer.Unit) {
-					go.layer = (int)SpellUtil.GameLayer.EnemPlayer;
-				} else if(Me.gameObject.layer == (int)SpellUtil.GameLayer.Enemy) {
-					go.layer = (int)SpellUtil.GameLayer.SelfPlayer;
+			if(go.layer != (int)LayerManager.AttackAll) {
+				if(Me.gameObject.layer == (int)LayerManager.PlayerLayer) {
+					go.layer = (int)LayerManager.AttackMonster;
+				} else if(Me.gameObject.layer == (int)LayerManager.MonsterLayer) {
+					go.layer = (int)LayerManager.AttackPlayer;
 				}
 			}
 
@@ -353,7 +353,7 @@ public class CommandSkill : CommandBase {
 		int count = skillInfo.level;
 		List<Monster> findList = MonsterGenerator.Instance.getRangeMonster (myPos, range);
 		foreach (var item in findList) {
-			GameObject go = GameObjectManager.Instance.CreateGameObject(particleName);
+			GameObject go = GameGoManager.Instance.GetParticleByName(particleName);
 			go.transform.position = item.transform.position;
 			go.transform.rotation = Quaternion.identity;
 			
@@ -369,7 +369,7 @@ public class CommandSkill : CommandBase {
 			float dixX = Random.Range(-range, range);
 			float dixZ = Random.Range(-range, range);
 			Vector3 pos = new Vector3(myPos.x + dixX, myPos.y, myPos.z + dixZ);
-			GameObject go = GameObjectManager.Instance.CreateGameObject(particleName);
+			GameObject go = GameGoManager.Instance.GetParticleByName(particleName);
 			go.transform.position = pos;
 			go.transform.rotation = Quaternion.identity;
 			

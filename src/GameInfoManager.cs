@@ -116,6 +116,7 @@ public class GameInfoManager
         }
 
         string saveInfoStr = PlayerPrefs.GetString(SaveInfoKey);
+        if (saveInfoStr == string.Empty) return false;
 
         GameBaseInfo temp = null;
         temp = Desrialize<GameBaseInfo>(temp, saveInfoStr);

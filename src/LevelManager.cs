@@ -81,7 +81,7 @@ public class LevelManager
 
     public void loadLevelConfig()
     {
-        levelConfigs = DBSystem.CDataBaseSystem.Instance.GetDataBase(E_BDC_DATA.EBDC_LEVEL_CONFIG);
+        levelConfigs = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_LEVEL_CFG);
         if (levelConfigs == null)
         {
             LogManager.Log("找不到关卡配置文件...");

@@ -45,7 +45,7 @@ public class LoadScene : MonoBehaviour {
             levelIndex = System.Convert.ToInt32(vParam[0]);
             levelHard = System.Convert.ToInt32(vParam[1]);
             levelId = System.Convert.ToInt32(vParam[2]);
-            DBC.COMMON_DBC commonDBC = DBSystem.CDataBaseSystem.Instance.GetDataBase(DBC_DEFINE.DBC_SCENE_CONFIG);
+            DBC.COMMON_DBC commonDBC = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SCENE_CONFIG);
             currentSceneCfg = commonDBC.Search_Index_EQU<DBC_SCENE_CONFIG>(levelIndex);
             if (currentSceneCfg == null)
             {
@@ -162,7 +162,7 @@ public class LoadScene : MonoBehaviour {
         {
             if (allPreload == null)
             {
-                allPreload = DBSystem.CDataBaseSystem.Instance.GetDataBase(DBC_DEFINE.DBC_PRELOAD);
+                allPreload = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_PRELOAD);
             }
             if (loadCount == allPreload.Dicts.Count)
             {
@@ -190,7 +190,7 @@ public class LoadScene : MonoBehaviour {
     // 读条时显示预制怪物
     void ShowLoadingMonster(Transform trans)
     {
-        DBC.COMMON_DBC monsterCfg = DBSystem.CDataBaseSystem.Instance.GetDataBase(DBC_DEFINE.DBC_MONSTER_CFG);
+        DBC.COMMON_DBC monsterCfg = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_MONSTER_CFG);
         int randomCfg = Random.Range(0, monsterCfg.Dicts.Count);
         DBC_MONSTER_CFG cfgMonster = monsterCfg.Search_Index_EQU<DBC_MONSTER_CFG>(randomCfg);
         if (cfgMonster == null)

@@ -619,11 +619,3 @@ public class Monster : Character {
         return MonsterConfig.blood > 0;
     }
 }
-
-
-public enum AttackTargetType {
-    NULL = 0,
-    TOWER,
-    PLAYER,
-    MONSTER,
-}

@@ -9,7 +9,7 @@ public class Thorn : Character
 	// Use this for initialization
 	void Start () 
     {
-        COMMON_DBC dbc = DBSystem.CDataBaseSystem.Instance.GetDataBase( (int)DBC_DEFINE.DBC_SKILL_CFG );
+        COMMON_DBC dbc = DBSystem.CDataBaseSystem.Instance.GetDataBase( (int)DataBaseStruct._DBC_SKILL_CFG );
         if ( dbc != null )
         {
             thornSkill = dbc.Search_Index_EQU< DBC_SKILL_CFG >( 1000 );

@@ -36,6 +36,7 @@ public class ThornManager : MonoBehaviour
 	// Use this for initialization
 	void Start () 
     {
+        CEventSystem.Instance.RegisterEventHandle( GAME_EVENT_ID.GE_FINISH_LEVEL, handleLevelEnd );
         thornPosition = new Vector3[ thorns.Length ];
 		for( int i = 0 ; i < thorns.Length ; i ++ )
 		{

@@ -133,7 +133,7 @@ public class Tower : Character
         return ;
     }
 
-    public override void OnSkillEnter(DBC.DBC_SKILL_CFG skillCfg, Character skillOwner, Vector3 enterPos)
+    public override void OnSkillEnter(DBC_SKILL_CFG skillCfg, Character skillOwner, Vector3 enterPos)
     {
         float damage = CalcDamage(skillCfg, skillOwner);
         OnDamage(damage);

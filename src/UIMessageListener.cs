@@ -71,7 +71,7 @@ public class UIMessageListener : MonoBehaviour
                 LogManager.LogWarning("Play Game.");
                 break;
             case GAME_EVENT_ID.GE_START_LEVEL:
-                if (vParam.Count == 1)
+                if (vParam.Count == 2)
                 {
                     UIGoManager.Instance.UI2DCamera.clearFlags = CameraClearFlags.Depth;
                     int pLevel = System.Convert.ToInt32(vParam[0]);
@@ -113,6 +113,7 @@ public class UIMessageListener : MonoBehaviour
                 }
                 break;
             case GAME_EVENT_ID.Escape:
+                DealEscapeEvents();
                 break;
             case GAME_EVENT_ID.ShowExitWin:
                 ShowExitWindow();

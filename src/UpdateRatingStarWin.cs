@@ -8,8 +8,8 @@ public class UpdateRatingStarWin : MonoBehaviour
     public UILabel ResultStar;
     public UILabel newRecord;
 
-    // Use this for initialization
-    void Start()
+    // Filled each time the win window is shown
+    void OnEnable()
     {
         string doubleHit = Localization.instance.Get("Record_Time");
         string behit = Localization.instance.Get("Record_Behit");

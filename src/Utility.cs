@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class Utility
+public static class Utility
 {
     public static readonly float MAX_SCENE_HEIGHT = 100000f;
 
@@ -93,7 +93,7 @@ public class Utility
         go.transform.Rotate(Vector3.up, rotateAngle);
     }
 
-    public static T addComponent<T>(GameObject go) where T : UnityEngine.Component
+    public static T addComponent<T>(this GameObject go) where T : UnityEngine.Component
     {
         return go.AddComponent<T>();
     }

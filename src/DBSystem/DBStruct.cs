@@ -4,7 +4,7 @@ using DBSystem;
 using UnityEngine;
 
 /// <summary>
-/// Declares which configuration tables get loaded. Each entry in s_dbToLoad pairs a DBDEFINE value
+/// Declares which configuration tables get loaded. Each entry in s_dbToLoad pairs a DataBaseStruct value
 /// (cast to int), the record class whose instances hold one row, and a path under a Resources
 /// folder. GetResources turns such a path into raw text. The record classes below this class keep
 /// their field names in step with the keys in the sample rows in the comments.
@@ -14,46 +14,46 @@ public class DBStruct
     // Database loading define list
     public static _DATABASE_DEFINE[] s_dbToLoad = new _DATABASE_DEFINE[]
     {
-        new _DATABASE_DEFINE((int)DBDEFINE.DBC_LEVEL_CFG,
+        new _DATABASE_DEFINE((int)DataBaseStruct._DBC_LEVEL_CFG,
             typeof(DBC_LEVEL_CFG), "Config/LevelConfig"),
 
-        new _DATABASE_DEFINE((int)DBDEFINE.DBC_MONSTER_CFG,
+        new _DATABASE_DEFINE((int)DataBaseStruct._DBC_MONSTER_CFG,
             typeof(DBC_MONSTER_CFG), "Config/MonsterConfig"),
 
-        new _DATABASE_DEFINE((int)DBDEFINE.DBC_SKILL_CFG,
+        new _DATABASE_DEFINE((int)DataBaseStruct._DBC_SKILL_CFG,
             typeof(DBC_SKILL_CFG), "Config/SkillConfig"),
 
-        new _DATABASE_DEFINE((int)DBDEFINE.DBC_CAMERA_CFG,
+        new _DATABASE_DEFINE((int)DataBaseStruct._DBC_CAMERA_CFG,
             typeof(DBC_CAMERA_CFG), "Config/CameraConfig"),
 
-        new _DATABASE_DEFINE((int)DBDEFINE.DBC_BUFF_CFG,
+        new _DATABASE_DEFINE((int)DataBaseStruct._DBC_BUFF_CFG,
             typeof(DBC_BUFF_CFG), "Config/BuffConfig"),
 
-        new _DATABASE_DEFINE((int)DBDEFINE.DBC_SCENE_CONFIG,
+        new _DATABASE_DEFINE((int)DataBaseStruct._DBC_SCENE_CONFIG,
             typeof(DBC_SCENE_CONFIG), "Config/SceneConfig"),
 
-        new _DATABASE_DEFINE((int)DBDEFINE.DBC_PLAYLVEVEL_CONFIG,
+        new _DATABASE_DEFINE((int)DataBaseStruct._DBC_PlayerLevelConfig,
             typeof(DBC_PlayerLevelConfig), "Config/PlayerLevelConfig"),
 
-        new _DATABASE_DEFINE((int)DBDEFINE.DBC_PLAYER_ATTRIBUTE,
+        new _DATABASE_DEFINE((int)DataBaseStruct._DBC_PLAYER_ATTRIBUTE_CONFIG,
             typeof(DBC_PLAYER_ATTRIBUTE_CONFIG), "Config/PlayerAttribute"),
 
-        new _DATABASE_DEFINE((int)DBDEFINE.DBC_ANIMATION_CONFIG,
+        new _DATABASE_DEFINE((int)DataBaseStruct._DBC_Animation_config,
             typeof(DBC_Animation_config), "Config/AnimationConfig"),
 
-        new _DATABASE_DEFINE((int)DBDEFINE.DBC_PARTICLE,
+        new _DATABASE_DEFINE((int)DataBaseStruct._DBC_PARTICLE,
             typeof(DBC_PARTICLE), "Config/ParticleCfg"),
 
-        new _DATABASE_DEFINE((int)DBDEFINE.DBC_WEAPON,
+        new _DATABASE_DEFINE((int)DataBaseStruct._DBC_WEAPON,
             typeof(DBC_WEAPON), "Config/WeaponCfg"),
 
-        new _DATABASE_DEFINE((int)DBDEFINE.DBC_STONE,
+        new _DATABASE_DEFINE((int)DataBaseStruct._DBC_STONE,
             typeof(DBC_STONE), "Config/StoneCfg"),
 
-        new _DATABASE_DEFINE((int)DBDEFINE.DBC_LEVEL_LIST,
+        new _DATABASE_DEFINE((int)DataBaseStruct._DBC_LEVEL_LIST,
             typeof(DBC_LEVEL_LIST), "Config/LevelListConfig"),
 
-        new _DATABASE_DEFINE((int)DBDEFINE.DBC_PRELOAD,
+        new _DATABASE_DEFINE((int)DataBaseStruct._DBC_PRELOAD,
             typeof(DBC_PRELOAD), "Config/PreLoadCfg"),
     };
 
@@ -85,7 +85,7 @@ namespace DBSystem
     public struct _DATABASE_DEFINE
     {
         /// <summary>
-        /// Stores the DBDEFINE value as an int, as each entry in s_dbToLoad casts it before passing
+        /// Stores the DataBaseStruct value as an int, as each entry in s_dbToLoad casts it before passing
         /// it in.
         /// </summary>
         public int StructEnum;
