@@ -2,6 +2,7 @@
 // scene, registers the UI scene, the level scenes and the prefabs that the code loads, runs frames,
 // and reads typed commands, one a line, like the player's taps:
 //   <object> <message> [argument]   sends a message to that object as an NGUI button would
+//                                   (true/false is passed as a checkbox's bool)
 //   wait <seconds>                  runs frames
 //   key <KeyCode>                   presses a key for one frame
 //   quit                            stops (so does the end of input)
@@ -190,6 +191,7 @@ public static class GameHost
             if (IsRegistered(cfg.modelName)) continue;
             GameObject go = Prefab(cfg.modelName);
             go.tag = "Weapon";
+            go.layer = LayerManager.AttackMonster;
             go.AddComponent<BoxCollider>().isTrigger = true;
             go.AddComponent<Weapon>();
             Engine.RegisterPrefab(cfg.modelName, go);
@@ -234,10 +236,13 @@ public static class GameHost
             default:
                 GameObject target = GameObject.Find(words[0]);
                 if (target == null || words.Length < 2) return "no object " + words[0];
+                // The billing SDKs' purchase callbacks never come from a tap (only a test may play them).
+                if (words[1] == "OnBillingResult" || words[1] == "PayAiYouXiSuccess") return "refused: " + words[1] + " comes from the billing SDK\n";
                 if (words.Length == 3)
                 {
                     GameObject argGo = GameObject.Find(words[2]);
-                    target.SendMessage(words[1], argGo != null ? (object)argGo : words[2]);
+                    bool check;
+                    target.SendMessage(words[1], argGo != null ? (object)argGo : bool.TryParse(words[2], out check) ? (object)check : words[2]);
                 }
                 else
                 {

@@ -421,7 +421,7 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly List<Tuple<AsyncOperation, string, int>> loads = new List<Tuple<AsyncOperation, string, int>>();
-        static readonly Dictionary<Tuple<Type, string, int>, MethodInfo> methods = new Dictionary<Tuple<Type, string, int>, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static int suspended;     // while a scene is being built its objects get no messages yet
         internal static int frameCount;
         static bool quitSent;
@@ -582,7 +582,7 @@ namespace UnityEngine
 
         static MethodInfo FindMethod(Type type, string name, int maxParams)
         {
-            Tuple<Type, string, int> key = Tuple.Create(type, name, maxParams);
+            (Type, string, int) key = (type, name, maxParams);
             MethodInfo found;
             if (methods.TryGetValue(key, out found)) return found;
             for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
