@@ -46,6 +46,7 @@ public class SceneCamera
     {
         camera = Camera.main;
         cfg = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_CAMERA_CFG).Search_Index_EQU<DBC_CAMERA_CFG>(0);
+        camera.farClipPlane = cfg.farPlaneDis;
         isShaking = false;
         isAnimating = false;
         isBulletTimeAnim = false;
