@@ -106,6 +106,7 @@ public class InputManager : MonoBehaviour
         FingerGestures.OnFingerMove += FingerGestures_OnFingerMove;
         FingerGestures.OnFingerMoveEnd += FingerGestures_OnFingerMoveEnd;
         FingerGestures.OnFingerTap += FingerGestures_OnFingerTap;
+        FingerGestures.OnPinchMove += FingerGestures_OnPinchMove;
     }
 
     void OnDisable()
@@ -116,6 +117,7 @@ public class InputManager : MonoBehaviour
         FingerGestures.OnFingerMove -= FingerGestures_OnFingerMove;
         FingerGestures.OnFingerMoveEnd -= FingerGestures_OnFingerMoveEnd;
         FingerGestures.OnFingerTap -= FingerGestures_OnFingerTap;
+        FingerGestures.OnPinchMove -= FingerGestures_OnPinchMove;
     }
 
     #region finger gestures events handler

@@ -20,6 +20,7 @@ public static class FingerGestures
     public delegate void FingerUpEventHandler(int fingerIndex, Vector2 fingerPos, float timeHeldDown);
     public delegate void FingerMoveEventHandler(int fingerIndex, Vector2 fingerPos);
     public delegate void FingerTapEventHandler(int fingerIndex, Vector2 fingerPos, int tapCount);
+    public delegate void PinchMoveEventHandler(Vector2 fingerPos1, Vector2 fingerPos2, float delta);
 
     public static FingerDownEventHandler OnFingerDown;
     public static FingerUpEventHandler OnFingerUp;
@@ -27,6 +28,7 @@ public static class FingerGestures
     public static FingerMoveEventHandler OnFingerMove;
     public static FingerMoveEventHandler OnFingerMoveEnd;
     public static FingerTapEventHandler OnFingerTap;
+    public static PinchMoveEventHandler OnPinchMove;
 }
 
 public class NcEffectBehaviour : MonoBehaviour
