@@ -181,7 +181,12 @@ public static class GameHost
             go.AddComponent<Animator>();
             go.AddComponent<Rigidbody>();
             go.AddComponent<CapsuleCollider>();
-            go.AddComponent<Monster>();
+            Monster monster = go.AddComponent<Monster>();
+            // The monster's melee weapon, which its Awake makes a trigger it owns.
+            GameObject weapon = Child(go, "weapon", true);
+            weapon.AddComponent<BoxCollider>();
+            weapon.AddComponent<Rigidbody>();
+            monster.mWeaponList.Add(weapon.AddComponent<Weapon>());
             FillPlaceholders(go);
             Engine.RegisterPrefab(cfg.prefabPath, go);
         }
