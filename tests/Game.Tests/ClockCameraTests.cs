@@ -1,4 +1,5 @@
-// The game clock (TimeSystem) and the level camera (SceneCamera), and a hero's death through the camera.
+// The game clock (TimeSystem) and the level camera (SceneCamera). A hero's death through the camera
+// is played in a level by LevelTests.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -131,46 +132,5 @@ public class ClockCameraTests
         }
         Assert.True(largest > 0.01f);
         Assert.Equal(0f, (cam.transform.position - still).magnitude, 4);
-    }
-
-    [Fact]
-    public void HeroDeathHandsOverToNextLivingHeroThenGameOver()
-    {
-        Engine.Reset();
-        DBSystem.CDataBaseSystem.Instance.Initial(DBStruct.s_dbToLoad, DBStruct.GetResources);
-        GameObject prefab = new GameObject("Wizard");
-        Player wizard = prefab.AddComponent<Player>();
-        prefab.AddComponent<CharacterController>();
-        wizard.root_LeftHand = wizard.root_RightHand = new GameObject("hand");
-        wizard.root_LeftHand.transform.parent = prefab.transform;
-        Engine.RegisterPrefab("Character/Wizard", prefab);
-        new GameObject("UI").AddComponent<LoadScene>().currentSceneCfg =
-            DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SCENE_CONFIG).Search_Index_EQU<DBC_SCENE_CONFIG>(1);
-        GameInfoManager.Instance.Bags.wizardWeapon =
-            DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_WEAPON).Search_Index_EQU<DBC_WEAPON>(1);
-        GameBaseInfo infos = GameInfoManager.Instance.Infos;
-        infos.W_Attribute = new PlayerAttribute();    // 0 HP: dead
-        infos.Wi_Attribute = new PlayerAttribute();
-        infos.Wi_Attribute.HP = infos.Wi_Attribute.CurrentHP = 100;
-        infos.S_Attribute = new PlayerAttribute();
-        PlayerManager.Instance.LoadPlayerInfo();
-        PlayerManager.Instance.CurrentPlayerType = PlayerType.WARRIOR;
-
-        Player warrior = new GameObject("warrior").AddComponent<Player>();
-        warrior.transform.position = new Vector3(2, 0, 3);
-        PlayerManager.Instance.CurrentPlayer = warrior;
-        SceneCamera.Instance.PlayerDead(warrior);
-        Player next = PlayerManager.Instance.CurrentPlayer;
-        Assert.Equal(PlayerType.WIZARD, PlayerManager.Instance.CurrentPlayerType);
-        Assert.NotSame(warrior, next);
-
-        CEventSystem.Instance.Tick();
-        bool over = false;
-        CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_GAME_OVER, (id, args) => over = true);
-        infos.Wi_Attribute.CurrentHP = 0;
-        SceneCamera.Instance.PlayerDead(next);
-        CEventSystem.Instance.Tick();
-        Assert.True(over);
-        Assert.Same(next, PlayerManager.Instance.CurrentPlayer);
     }
 }
