@@ -59,6 +59,7 @@ public static class GameHost
         root.AddComponent<PayAiYouXi>();
         root.AddComponent<PayCmBilling>();
         root.AddComponent<GooglePlayStore>();
+        root.AddComponent<LevelMessage>();
 
         // The message box and the blood warning hide and show their own object.
         Child(root, "MessageBox", true).AddComponent<UI_ShowMessageBox>();

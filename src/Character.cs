@@ -184,11 +184,11 @@ public class Character : MonoBehaviour
     public virtual float CalcDamage(DBC_SKILL_CFG skillCfg, Character attacker)
     {
         //物理伤害
-        float physicsDamage = skillCfg.dmgPhysics + attacker.GetPhysicsAttack();
+        float physicsDamage = skillCfg.dmgPhysics + (attacker != null ? attacker.GetPhysicsAttack() : 0);
         float defence = GetPhysicsDefence();
 
         //魔法伤害
-        float magicDamage = skillCfg.dmgMagic + attacker.GetMagicAttack();
+        float magicDamage = skillCfg.dmgMagic + (attacker != null ? attacker.GetMagicAttack() : 0);
         float magicDefence = GetMagicDefence();
 
         //玩家加成buff计算
