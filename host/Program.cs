@@ -111,16 +111,14 @@ public static class GameHost
     // by the code.
     static void FillPlaceholders(GameObject root)
     {
-        Queue<MonoBehaviour> todo = new Queue<MonoBehaviour>(root.GetComponentsInChildren<MonoBehaviour>(true));
-        while (todo.Count > 0)
+        foreach (MonoBehaviour script in root.GetComponentsInChildren<MonoBehaviour>(true))
         {
-            MonoBehaviour script = todo.Dequeue();
             if (script.GetType().Assembly != typeof(MainBehaviour).Assembly) continue;
+            bool hidden = script is UIGoManager;
             foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (field.GetValue(script) != null) continue;
                 Type type = field.FieldType;
-                bool hidden = script is UIGoManager;
                 if (type == typeof(GameObject))
                 {
                     field.SetValue(script, Child(script.gameObject, field.Name, !hidden));
