@@ -8,7 +8,6 @@
 //   quit                            stops (so does the end of input)
 // After each command it prints what changed on screen: label texts, panels shown or hidden.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
