@@ -166,7 +166,7 @@ public static class GameHost
             GameObject go = Prefab(path);
             go.AddComponent<CharacterController>();
             go.AddComponent<Animator>();
-            go.AddComponent<Player>();
+            Ragdoll(go.AddComponent<Player>());
             FillPlaceholders(go);
             Engine.RegisterPrefab(path, go);
         }
@@ -185,6 +185,7 @@ public static class GameHost
             weapon.AddComponent<BoxCollider>();
             weapon.AddComponent<Rigidbody>();
             monster.mWeaponList.Add(weapon.AddComponent<Weapon>());
+            Ragdoll(monster);
             FillPlaceholders(go);
             Engine.RegisterPrefab(cfg.prefabPath, go);
         }
@@ -206,6 +207,15 @@ public static class GameHost
         Engine.RegisterPrefab("Character/Baoxiang001", box);
     }
 
+    // The ragdoll root that a fly, a float or a fall hands to physics: a child with a body and a collider.
+    static void Ragdoll(Character character)
+    {
+        GameObject root = Child(character.gameObject, "ragdollRoot", true);
+        root.AddComponent<Rigidbody>();
+        root.AddComponent<CapsuleCollider>();
+        character.ragdollRoot = root;
+    }
+
     static readonly HashSet<string> registered = new HashSet<string>();
 
     static bool IsRegistered(string path)
@@ -219,6 +229,15 @@ public static class GameHost
         go.SetActive(false);
         return go;
     }
+
+    // The engine's own messages and the billing SDKs' purchase callbacks never come from a tap
+    // (only a test may play them).
+    static readonly HashSet<string> NotTapped = new HashSet<string>
+    {
+        "Awake", "Start", "Update", "LateUpdate", "FixedUpdate", "OnEnable", "OnDisable", "OnDestroy", "OnApplicationQuit",
+        "OnTriggerEnter", "OnTriggerStay", "OnTriggerExit", "OnCollisionEnter", "OnCollisionStay", "OnCollisionExit",
+        "OnBillingResult", "PayAiYouXiSuccess",
+    };
 
     // Runs one typed command and returns what changed on screen.
     public static string Command(string line)
@@ -239,8 +258,7 @@ public static class GameHost
             default:
                 GameObject target = GameObject.Find(words[0]);
                 if (target == null || words.Length < 2) return "no object " + words[0];
-                // The billing SDKs' purchase callbacks never come from a tap (only a test may play them).
-                if (words[1] == "OnBillingResult" || words[1] == "PayAiYouXiSuccess") return "refused: " + words[1] + " comes from the billing SDK\n";
+                if (NotTapped.Contains(words[1])) return "refused: " + words[1] + " comes from the engine or a billing SDK\n";
                 if (words.Length == 3)
                 {
                     GameObject argGo = GameObject.Find(words[2]);

@@ -78,6 +78,7 @@ public class UIMessageListener : MonoBehaviour
                     ShowLevelName(pLevel);
                 }
                 isGameFinish = false;
+                allBox = 0;
                 break;
             case GAME_EVENT_ID.GE_CHANGE_PLAYER:
                 if (vParam.Count == 1)

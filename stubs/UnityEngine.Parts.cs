@@ -71,6 +71,14 @@ namespace UnityEngine
     {
         None = 0,
         Escape = 27,
+        A = 97,
+        D = 100,
+        S = 115,
+        W = 119,
+        UpArrow = 273,
+        DownArrow = 274,
+        RightArrow = 275,
+        LeftArrow = 276,
         LeftShift = 304
     }
 
@@ -91,9 +99,26 @@ namespace UnityEngine
             return up.Contains(key);
         }
 
+        // The default axes: -1 or +1 while one of their keys is down.
         public static float GetAxis(string axisName)
         {
+            if (axisName == "Horizontal")
+            {
+                return Axis(KeyCode.LeftArrow, KeyCode.A, KeyCode.RightArrow, KeyCode.D);
+            }
+            if (axisName == "Vertical")
+            {
+                return Axis(KeyCode.DownArrow, KeyCode.S, KeyCode.UpArrow, KeyCode.W);
+            }
             return 0f;
+        }
+
+        static float Axis(KeyCode minus, KeyCode minusAlt, KeyCode plus, KeyCode plusAlt)
+        {
+            float value = 0f;
+            if (down.Contains(minus) || down.Contains(minusAlt)) value -= 1f;
+            if (down.Contains(plus) || down.Contains(plusAlt)) value += 1f;
+            return value;
         }
     }
 

@@ -70,19 +70,17 @@ public class FightTests
         {
             InLevel();
             Vector3 from = Hero.transform.position;
-            CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_START_MOVE, "1", "0");
-            Engine.Frame();
+            GameHost.Command("key RightArrow");    // the move reaches the hero in the frame after the key
             Assert.True(Hero.Animator.GetBool("Run"));
             Assert.Equal(Hero.Attribute.MoveSpeed * Time.deltaTime, (Hero.transform.position - from).x, 4);
             Assert.Equal(1f, Hero.transform.forward.x, 4);
-            Engine.Frame();     // the desktop InputManager stops a move when no key is held
+            Engine.Frame();     // the key is up: the move stops
             Assert.False(Hero.Animator.GetBool("Run"));
 
             // A haste buff speeds the steps up.
             Hero.buffManager.AddBuff(200);
             from = Hero.transform.position;
-            CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_START_MOVE, "1", "0");
-            Engine.Frame();
+            GameHost.Command("key D");
             Assert.Equal(Hero.Attribute.MoveSpeed * 1.5f * Time.deltaTime, (Hero.transform.position - from).x, 4);
 
             // Shift rolls the warrior forward by the roll skill's distance.
@@ -93,10 +91,12 @@ public class FightTests
 
             // The wizard blinks on a tap low on the left half; the summoner rolls with his own skill.
             Tap("ChangeRole");
+            from = Hero.transform.position;
             FingerGestures.OnFingerTap(1, new Vector2(100, 100), 1);
             Engine.Frame();
             Assert.IsType<WizardRollSkill>(Hero.aiManager.GetCurrentCmd());
             GameHost.Command("wait 1");
+            Assert.Equal(PlayerManager.Instance.wiRoll1.moveForwardDistance, (Hero.transform.position - from).magnitude, 2);
             Tap("ChangeRole");
             GameHost.Command("key LeftShift");
             GameHost.Command("wait 0.1");
@@ -305,6 +305,24 @@ public class FightTests
             Hero.Attribute.PhysicsDefence = 100;
             WeaponHit(Hero, m, needles);
             Assert.Equal(hp - 34, Hero.CurrentHP, 3);
+
+            // The whirlwind throws a monster: its ragdoll root takes the push away from the blow.
+            Monster other = Monsters()[1];
+            WeaponHit(other, Hero, pm.wSkillRotationAttack);
+            Assert.IsType<HitFly>(State(other));
+            Assert.False(other.Animator.enabled);
+            Assert.True(other.ragdollRoot.rigidbody.velocity.magnitude > 0);
+            GameHost.Command("wait 3");
+            Assert.True(other.Animator.enabled);
+
+            // The laser holds it aloft, and a hit while it floats takes double.
+            hp = other.CurrentHP;
+            WeaponHit(other, Hero, pm.wizardSkillLaser);
+            float first = hp - other.CurrentHP;
+            Assert.IsType<Floating>(State(other));
+            Assert.True(other.ragdollRoot.rigidbody.velocity.y > 0);
+            WeaponHit(other, Hero, pm.wizardSkillLaser);
+            Assert.Equal(hp - 3 * first, other.CurrentHP, 3);
         });
     }
 

@@ -168,6 +168,29 @@ public class LevelTests
         });
     }
 
+    // A box left lying in a level that was left is not waited for at the next win.
+    [Fact]
+    public void WinAfterALevelLeftWithABox()
+    {
+        Fresh.Run(() =>
+        {
+            Play.NewGame();
+            Play.StartLevel("A_0_0_1");
+            DBC_MONSTER_CFG cfg = MonsterGenerator.Instance.getAllNpc()[0].MonsterConfig;
+            float chance = cfg.weaponProbability;
+            cfg.weaponProbability = 1;
+            KillAll();
+            cfg.weaponProbability = chance;
+            GameHost.Command("wait 0.1");
+            Assert.NotNull(GameObject.Find("Baoxiang001(Clone)"));
+            GameHost.Command("UIRoot TogglePauseMenu");
+            GameHost.Command("UIRoot ExitLevel");
+
+            WinLevelA(0);
+            Assert.True(UI.gameWinMenu.activeSelf);
+        });
+    }
+
     [Fact]
     public void HeroDeathHandsOverThenLastDeathFailsTheLevel()
     {
@@ -277,6 +300,7 @@ public class LevelTests
             Assert.False(GameInfoManager.Instance.IsGameRuning());
 
             GameHost.Command("UIRoot PayForUnLockGame");    // billing answers unpaid
+            GameHost.Command("UIRoot Start");               // the engine's own messages are not the player's
             GameHost.Command("UIRoot TogglePauseMenu");
             GameHost.Command("UIRoot TogglePauseMenu");     // resuming by hand does not outlast the next frame
             GameHost.Command("wait 1");

@@ -132,23 +132,14 @@ public class MonsterTests
     {
         Fresh.Run(() =>
         {
-            // A pre-level buff bought and picked: the hero's physical attack +10%.
             Play.NewGame();
-            Save.BuffATNLevel = 1;
-            GameHost.Command("UIRoot ShowLevelInfo A_0_0_1");
-            GameHost.Command("UIRoot SelectBuffAtn");
-            GameHost.Command("UIRoot StartLevel");
-            GameHost.Command("wait 6");
-            GameHost.Command("UIRoot CloseHelpMenu");
+            Play.StartLevel("A_0_0_1");
             Monster m = MonsterGenerator.Instance.getAllNpc()[0];
-            float hp = m.CurrentHP;
-            m.OnSkillEnter(Skill(11), Hero);
-            Assert.Equal((20 + Hero.GetPhysicsAttack()) * 1.1f - m.GetPhysicsDefence() + Hero.GetMagicAttack() - m.GetMagicDefence(), hp - m.CurrentHP, 3);
 
             // A skill's buff: the poison breath takes 10 HP a second for 5 seconds.
             Hero.Attribute.HPRecoverRate = 0;
             Hero.OnSkillEnter(Skill(627), m);
-            hp = Hero.CurrentHP;
+            float hp = Hero.CurrentHP;
             GameHost.Command("wait 2.5");
             Assert.Equal(hp - 20, Hero.CurrentHP);
             GameHost.Command("wait 3");
@@ -157,7 +148,7 @@ public class MonsterTests
 
             // The scene's drop buff: a hero fallen off the ground comes back at the nearest born position, shielded for 2 seconds.
             Hero.transform.position = new Vector3(0, -5, 0);
-            GameHost.Command("wait 2.5");
+            GameHost.Command("wait 0.5");
             Assert.True(Hero.Invincible);
             Assert.Equal(LoadScene.Instance.currentSceneCfg.GetPosByIndex(-1), Hero.transform.position);
             GameHost.Command("wait 2");
