@@ -28,15 +28,6 @@ namespace UnityEngine
             time += deltaTime;
             realtimeSinceStartup += Step;
         }
-
-        internal static void Reset()
-        {
-            timeScale = 1f;
-            deltaTime = Step;
-            time = 0f;
-            realtimeSinceStartup = 0f;
-            fixedDeltaTime = 0.02f;
-        }
     }
 
     public static class Random
@@ -251,11 +242,6 @@ namespace UnityEngine
             string dir = Path.GetDirectoryName(Path.GetFullPath(filePath));
             Directory.CreateDirectory(dir);
             File.WriteAllText(filePath, sb.ToString());
-        }
-
-        internal static void ClearCache()
-        {
-            values = null;
         }
 
         static void Load()

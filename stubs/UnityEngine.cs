@@ -517,32 +517,6 @@ namespace UnityEngine
             }
         }
 
-        public static void Reset()
-        {
-            foreach (Component c in all)
-            {
-                c.destroyed = true;
-                c.go.destroyed = true;
-            }
-            foreach (Object o in assets.Values) o.destroyed = true;
-            all.Clear();
-            roots.Clear();
-            destroyQueue.Clear();
-            assets.Clear();
-            scenes.Clear();
-            loads.Clear();
-            suspended = 0;
-            frameCount = 0;
-            quitSent = false;
-            Application.isQuitRequested = false;
-            Input.pressed.Clear();
-            Input.down.Clear();
-            Input.up.Clear();
-            Time.Reset();
-            Random.seed = 0;
-            PlayerPrefs.ClearCache();
-        }
-
         static bool Runs(MonoBehaviour mb)
         {
             return !mb.destroyed && mb.isEnabled && mb.awoken && mb.go.Live;

@@ -2,8 +2,7 @@
  * The table store. Initial loads each table that DBStruct.s_dbToLoad declares: the text of its file
  * holds one row per line, such as {id:0,levelId:20001,hardType:0}, with a trailing comma allowed
  * and blank lines skipped. Each row is read into an instance of the table's record class and kept
- * under the value of that class's first field (id, or level, PlayerType, animID). A row that
- * cannot be read is reported with its file and line and left out; the other rows still load.
+ * under the value of that class's first field (id, or level, PlayerType, animID).
  */
 using System;
 using System.Collections.Generic;
@@ -26,11 +25,10 @@ namespace DBSystem
 
         /// <summary>
         /// Loads every table in defines, reading each file's text through loadText (which gets
-        /// FileName, e.g. "Config/LevelConfig"). Tables loaded before are dropped first.
+        /// FileName, e.g. "Config/LevelConfig").
         /// </summary>
         public void Initial(_DATABASE_DEFINE[] defines, Func<string, string> loadText)
         {
-            allDataBase.Clear();
             foreach (_DATABASE_DEFINE define in defines)
             {
                 allDataBase[define.StructEnum] = COMMON_DBC.Load(define, loadText(define.FileName));
@@ -58,7 +56,7 @@ namespace DBC
         /// </summary>
         public class RowDictionary
         {
-            SortedDictionary<int, object> rows = new SortedDictionary<int, object>();
+            internal SortedDictionary<int, object> rows = new SortedDictionary<int, object>();
 
             public int Count
             {
@@ -79,23 +77,7 @@ namespace DBC
                     return row;
                 }
             }
-
-            internal bool Add(int key, object row)
-            {
-                if (rows.ContainsKey(key))
-                {
-                    return false;
-                }
-                rows.Add(key, row);
-                return true;
-            }
         }
-
-        // An unknown field name is an error, so a misspelt column is reported rather than dropped.
-        static readonly JsonSerializerSettings rowSettings = new JsonSerializerSettings
-        {
-            MissingMemberHandling = MissingMemberHandling.Error,
-        };
 
         RowDictionary dicts = new RowDictionary();
 
@@ -125,10 +107,9 @@ namespace DBC
                 }
             }
 
-            string[] lines = (text ?? string.Empty).Split('\n');
-            for (int i = 0; i < lines.Length; i++)
+            foreach (string raw in text.Split('\n'))
             {
-                string line = lines[i].Trim();
+                string line = raw.Trim();
                 if (line.Length == 0)
                 {
                     continue;
@@ -137,29 +118,8 @@ namespace DBC
                 {
                     line = line.Substring(0, line.Length - 1);
                 }
-
-                string error = null;
-                try
-                {
-                    object row = JsonConvert.DeserializeObject(line, define.StructType, rowSettings);
-                    if (row == null)
-                    {
-                        error = "not a row";
-                    }
-                    else if (!table.dicts.Add(Convert.ToInt32(keyField.GetValue(row)), row))
-                    {
-                        error = "key " + keyField.GetValue(row) + " already used";
-                    }
-                }
-                catch (JsonException e)
-                {
-                    error = e.Message;
-                }
-
-                if (error != null)
-                {
-                    LogManager.LogError(define.FileName + " line " + (i + 1) + ": " + error);
-                }
+                object row = JsonConvert.DeserializeObject(line, define.StructType);
+                table.dicts.rows[Convert.ToInt32(keyField.GetValue(row))] = row;
             }
             return table;
         }

@@ -1,136 +1,82 @@
-// The game clock (TimeSystem) and the level camera (SceneCamera). A hero's death through the camera
-// is played in a level by LevelTests.
-using System.Collections.Generic;
+// The game clock (TimeSystem) and the level camera (SceneCamera) in a level: the clock in pause and
+// in bullet time, the bullet-time zoom, the shake of a hit. The camera's following and touch input
+// are played by FightTests.CameraTouchInput, a hero's death through the camera by LevelTests.
 using UnityEngine;
 using Xunit;
 
 public class ClockCameraTests
 {
-    static Camera NewLevel()
+    static void InLevel()
     {
-        Engine.Reset();
-        DBSystem.CDataBaseSystem.Instance.Initial(DBStruct.s_dbToLoad, DBStruct.GetResources);
-        GameObject go = new GameObject("Main Camera");
-        go.tag = "MainCamera";
-        Camera cam = go.AddComponent<Camera>();
-        SceneCamera.Instance.InitCamera();
-        return cam;
-    }
-
-    static DBC_CAMERA_CFG Cfg()
-    {
-        return DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_CAMERA_CFG).Search_Index_EQU<DBC_CAMERA_CFG>(0);
+        Play.NewGame();
+        Play.StartLevel("A_0_0_1");
     }
 
     [Fact]
     public void ClockStopsOnPauseAndHeroDeltaIgnoresBulletTime()
     {
-        Engine.Reset();
-        GameProcedure.s_pTimeSystem = TimeSystem.Instance;
-        GameProcedure.s_pEventSystem = CEventSystem.Instance;
-        GameProcedure proc = new GameProcedure();
-        GameInfoManager.Instance.ResumeGame();
-        BulletTimeSystem.Instance.IsPlaying = true;
-        Time.timeScale = BulletTimeSystem.BulletTimeScale;
-        try
+        Fresh.Run(() =>
         {
+            InLevel();
+            GameHost.Command("UIRoot TogglePlayBulletTime");
             float start = TimeSystem.Instance.GetTimeNow();
             Engine.Frame();
-            proc.Tick();
             float slow = TimeSystem.Instance.GetDeltaTime();
             Assert.True(slow > 0);
             Assert.Equal(start + slow, TimeSystem.Instance.GetTimeNow(), 5);
             Assert.Equal(slow * BulletTimeSystem.InverBulletTimeScale, TimeSystem.Instance.GetDeltaTime(true), 5);
 
             // Paused in bullet time the engine's time still runs (timeScale stays), the game clock does not.
-            GameInfoManager.Instance.PauseGame();
+            GameHost.Command("UIRoot TogglePauseMenu");
             float paused = TimeSystem.Instance.GetTimeNow();
-            Engine.Frame();
-            proc.Tick();
+            GameHost.Command("wait 1");
             Assert.True(Time.deltaTime > 0);
             Assert.Equal(paused, TimeSystem.Instance.GetTimeNow());
-        }
-        finally
-        {
-            BulletTimeSystem.Instance.IsPlaying = false;
-            Time.timeScale = 1f;
-        }
-    }
-
-    [Fact]
-    public void CameraFollowsMovedPointFromBehindAndAbove()
-    {
-        Camera cam = NewLevel();
-        Vector3 p = new Vector3(1, 0, 2);
-        SceneCamera.Instance.lookAt(ref p);
-        SceneCamera.Instance.Tick();
-        Vector3 first = cam.transform.position;
-        DBC_CAMERA_CFG cfg = Cfg();
-        float dist = cfg.minDis + (cfg.maxDis - cfg.minDis) * cfg.defaultZoom;
-        Assert.Equal(dist, (first - p).magnitude, 3);
-        Assert.True(first.y > p.y);
-        Assert.Equal(1f, Vector3.Dot(cam.transform.forward, (p - first) / dist), 3);
-
-        Vector3 moved = p + new Vector3(3, 0, -1);
-        SceneCamera.Instance.lookAt(ref moved);
-        SceneCamera.Instance.Tick();
-        Assert.Equal(0f, (cam.transform.position - first - new Vector3(3, 0, -1)).magnitude, 3);
+        });
     }
 
     [Fact]
     public void ZoomConvergesInBulletTimeAndComesBackAfter()
     {
-        NewLevel();
-        float before = SceneCamera.Instance.getZoom();
-        GameObject hero = new GameObject("hero");
-        Player player = hero.AddComponent<Player>();
-        player.Animator = hero.AddComponent<Animator>();
-        PlayerManager.Instance.CurrentPlayer = player;
-        BulletTimeSystem.Instance.TimeEnergy = 1000f;
-        BulletTimeSystem.Instance.IsPlaying = true;
-        SceneCamera.Instance.Set2BulletTimeCamera();
-        for (int i = 0; i < 30; i++)
+        Fresh.Run(() =>
         {
-            BulletTimeSystem.Instance.Tick();
-        }
-        Assert.Equal(0.2f, SceneCamera.Instance.getZoom(), 3);
+            InLevel();
+            float before = SceneCamera.Instance.getZoom();
+            GameHost.Command("UIRoot TogglePlayBulletTime");
+            GameHost.Command("wait 1");
+            Assert.Equal(0.2f, SceneCamera.Instance.getZoom(), 3);
 
-        BulletTimeSystem.Instance.IsPlaying = false;
-        PlayerManager.Instance.CurrentPlayer = null;
-        Object.DestroyImmediate(hero);
-        SceneCamera.Instance.ExitBulletTimeCamera();
-        Assert.True(SceneCamera.Instance.IsPlayingBulletTimeAnim());
-        BulletTimeSystem.Instance.Play();   // refused while the camera returns
-        Assert.False(BulletTimeSystem.Instance.IsPlaying);
+            GameHost.Command("UIRoot TogglePlayBulletTime");
+            Assert.True(SceneCamera.Instance.IsPlayingBulletTimeAnim());
+            GameHost.Command("UIRoot TogglePlayBulletTime");    // refused while the camera returns
+            Assert.False(BulletTimeSystem.Instance.IsPlaying);
 
-        for (int i = 0; i < 30 && SceneCamera.Instance.IsPlayingBulletTimeAnim(); i++)
-        {
-            Engine.Frame();
-            SceneCamera.Instance.Tick();
-        }
-        Assert.False(SceneCamera.Instance.IsPlayingBulletTimeAnim());
-        Assert.Equal(before, SceneCamera.Instance.getZoom(), 4);
+            GameHost.Command("wait 1");
+            Assert.False(SceneCamera.Instance.IsPlayingBulletTimeAnim());
+            Assert.Equal(before, SceneCamera.Instance.getZoom(), 4);
+        });
     }
 
     [Fact]
-    public void ShakeEndsAfterItsTime()
+    public void HitShakesTheCameraUntilTheShakeTimeEnds()
     {
-        Camera cam = NewLevel();
-        Vector3 p = Vector3.zero;
-        SceneCamera.Instance.lookAt(ref p);
-        SceneCamera.Instance.Tick();
-        Vector3 still = cam.transform.position;
-
-        SceneCamera.Instance.shake();
-        float elapsed = 0, largest = 0;
-        while (elapsed < Cfg().shakeTime + 0.1f)
+        Fresh.Run(() =>
         {
-            Engine.Frame();
-            elapsed += Time.deltaTime;
-            SceneCamera.Instance.Tick();
-            largest = System.Math.Max(largest, (cam.transform.position - still).magnitude);
-        }
-        Assert.True(largest > 0.01f);
-        Assert.Equal(0f, (cam.transform.position - still).magnitude, 4);
+            InLevel();
+            Player hero = PlayerManager.Instance.CurrentPlayer;
+            Monster m = MonsterGenerator.Instance.getAllNpc()[0];
+            Transform cam = Camera.main.transform;
+            Vector3 still = cam.position - hero.transform.position;
+
+            m.OnSkillEnter(PlayerManager.Instance.wSkillAttack01, hero);
+            float largest = 0;
+            for (int i = 0; i < 12; i++)    // 0.4 seconds, past the shake time of 0.3
+            {
+                Engine.Frame();
+                largest = System.Math.Max(largest, (cam.position - hero.transform.position - still).magnitude);
+            }
+            Assert.True(largest > 0.01f);
+            Assert.Equal(0f, (cam.position - hero.transform.position - still).magnitude, 4);
+        });
     }
 }

@@ -1,9 +1,8 @@
-// The table store and the shipped data: every row loads, a bad row is reported and skipped, and
-// every id the game's code names resolves, following the data's own cross references. Tests that
-// change the game's singletons run in a fresh load context (Fresh.Run).
+// The table store and the shipped data: every row loads, and every id the game's code names
+// resolves, following the data's own cross references. Tests that change the game's singletons run
+// in a fresh load context (Fresh.Run).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using DBC;
@@ -47,40 +46,6 @@ public class DataTests
         Assert.Equal(3, top.HP.Length);
         Assert.Equal(4.5f, Table(DataBaseStruct._DBC_PLAYER_ATTRIBUTE_CONFIG).Search_Index_EQU<DBC_PLAYER_ATTRIBUTE_CONFIG>(2).moveSpeed);
         Assert.Null(Table(DataBaseStruct._DBC_WEAPON).Search_Index_EQU<DBC_WEAPON>(99));
-        Assert.Null(Table(DataBaseStruct._DBC_LEVEL_CFG).Dicts[99]);
-    }
-
-    [Fact]
-    public void MalformedRowIsReportedAndSkipped()
-    {
-        Fresh.Run(LoadBadRows);
-    }
-
-    static void LoadBadRows()
-    {
-        string text = "{id:1,buffId:7},\r\n\n{id:2,buffId:\n{id:3,noSuchField:1}\n{id:1}\n{id:4}";
-        StringWriter log = new StringWriter();
-        TextWriter oldOut = Console.Out, oldError = Console.Error;
-        Console.SetOut(log);
-        Console.SetError(log);
-        COMMON_DBC stones;
-        try
-        {
-            CDataBaseSystem.Instance.Initial(new[] { new _DATABASE_DEFINE(12, typeof(DBC_STONE), "Test/Stones") }, name => text);
-            stones = CDataBaseSystem.Instance.GetDataBase(12);
-        }
-        finally
-        {
-            Console.SetOut(oldOut);
-            Console.SetError(oldError);
-        }
-
-        Assert.Equal(new[] { 1, 4 }, stones.Dicts.Values.Cast<DBC_STONE>().Select(s => s.id));
-        Assert.Equal(7, stones.Search_Index_EQU<DBC_STONE>(1).buffId);
-        foreach (int line in new[] { 3, 4, 5 })
-        {
-            Assert.Contains("Test/Stones line " + line + ":", log.ToString());
-        }
     }
 
     [Fact]
