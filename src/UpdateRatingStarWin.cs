@@ -8,7 +8,6 @@ public class UpdateRatingStarWin : MonoBehaviour
     public UILabel ResultStar;
     public UILabel newRecord;
 
-    // Filled each time the win window is shown
     void OnEnable()
     {
         string doubleHit = Localization.instance.Get("Record_Time");

@@ -46,8 +46,7 @@ public class UISliderColors : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-    public float cellWidth = 200f;
-    public float cellHeight = 200f;
+    float cellWidth = 200f;
 
     // Lines the active children up in one row, in their order.
     public void Reposition()

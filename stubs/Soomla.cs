@@ -1,4 +1,4 @@
-// Stand-in for the Soomla store plug-in (com.soomla.unity). It keeps the store's assets and never
+// Stand-in for the Soomla store plug-in (com.soomla.unity). It takes the store's assets and never
 // reports a purchase: no market is reached, so OnMarketPurchase is never raised here.
 using System;
 using System.Collections.Generic;
@@ -7,21 +7,12 @@ namespace com.soomla.unity
 {
     public interface IStoreAssets
     {
-        int GetVersion();
-        VirtualCurrency[] GetCurrencies();
-        VirtualGood[] GetGoods();
-        VirtualCurrencyPack[] GetCurrencyPacks();
-        VirtualCategory[] GetCategories();
-        NonConsumableItem[] GetNonConsumableItems();
     }
 
     public static class StoreController
     {
-        public static IStoreAssets Assets;
-
         public static void Initialize(IStoreAssets storeAssets)
         {
-            Assets = storeAssets;
         }
     }
 
@@ -38,15 +29,8 @@ namespace com.soomla.unity
             CONSUMABLE,
         }
 
-        public string ProductId;
-        public Consumable IsConsumable;
-        public double Price;
-
         public MarketItem(string productId, Consumable isConsumable, double price)
         {
-            ProductId = productId;
-            IsConsumable = isConsumable;
-            Price = price;
         }
     }
 
@@ -56,11 +40,8 @@ namespace com.soomla.unity
 
     public class PurchaseWithMarket : PurchaseType
     {
-        public MarketItem MarketItem;
-
         public PurchaseWithMarket(MarketItem marketItem)
         {
-            MarketItem = marketItem;
         }
 
         public PurchaseWithMarket(string productId, double price)
@@ -71,26 +52,17 @@ namespace com.soomla.unity
 
     public class PurchaseWithVirtualItem : PurchaseType
     {
-        public string TargetItemId;
-        public int Amount;
-
         public PurchaseWithVirtualItem(string targetItemId, int amount)
         {
-            TargetItemId = targetItemId;
-            Amount = amount;
         }
     }
 
     public class VirtualItem
     {
-        public string Name;
-        public string Description;
         public string ItemId { get; set; }
 
         public VirtualItem(string name, string description, string itemId)
         {
-            Name = name;
-            Description = description;
             ItemId = itemId;
         }
     }
@@ -105,25 +77,17 @@ namespace com.soomla.unity
 
     public class PurchasableVirtualItem : VirtualItem
     {
-        public PurchaseType PurchaseType;
-
         public PurchasableVirtualItem(string name, string description, string itemId, PurchaseType purchaseType)
             : base(name, description, itemId)
         {
-            PurchaseType = purchaseType;
         }
     }
 
     public class VirtualCurrencyPack : PurchasableVirtualItem
     {
-        public int CurrencyAmount;
-        public string CurrencyItemId;
-
         public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount, string currencyItemId, PurchaseType purchaseType)
             : base(name, description, itemId, purchaseType)
         {
-            CurrencyAmount = currencyAmount;
-            CurrencyItemId = currencyItemId;
         }
     }
 
@@ -153,13 +117,8 @@ namespace com.soomla.unity
 
     public class VirtualCategory
     {
-        public string Name;
-        public List<string> GoodItemIds;
-
         public VirtualCategory(string name, List<string> goodItemIds)
         {
-            Name = name;
-            GoodItemIds = goodItemIds;
         }
     }
 }

@@ -234,12 +234,12 @@ namespace UnityEngine
         }
 
         // Unity's order: z, then x, then y, about the world axes.
-        public static Quaternion Euler(float x, float y, float z)
+        internal static Quaternion Euler(float x, float y, float z)
         {
             return AngleAxis(y, new Vector3(0f, 1f, 0f)) * AngleAxis(x, new Vector3(1f, 0f, 0f)) * AngleAxis(z, new Vector3(0f, 0f, 1f));
         }
 
-        public Vector3 eulerAngles
+        internal Vector3 eulerAngles
         {
             get
             {
@@ -401,7 +401,7 @@ namespace UnityEngine
             extents = size * 0.5f;
         }
 
-        public Vector3 center { get; set; }
+        internal Vector3 center { get; set; }
         public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
 
         public Vector3 max

@@ -661,44 +661,22 @@ namespace UnityEngine
         }
     }
 
-    // Handed to OnCollisionEnter/OnControllerColliderHit by whoever plays the engine's part (a test).
+    // What OnCollisionEnter/OnControllerColliderHit get; nothing collides here, so none is made.
     public class Collision
     {
-        readonly GameObject other;
-        readonly ContactPoint[] points;
-
-        public Collision(GameObject gameObject, ContactPoint[] contacts)
-        {
-            other = gameObject;
-            points = contacts ?? new ContactPoint[0];
-        }
-
-        public GameObject gameObject { get { return other; } }
-        public ContactPoint[] contacts { get { return points; } }
+        public GameObject gameObject { get; private set; }
+        public ContactPoint[] contacts { get; private set; }
     }
 
     public struct ContactPoint
     {
-        public ContactPoint(Vector3 point, Collider otherCollider) : this()
-        {
-            this.point = point;
-            this.otherCollider = otherCollider;
-        }
-
         public Vector3 point { get; private set; }
         public Collider otherCollider { get; private set; }
     }
 
     public class ControllerColliderHit
     {
-        readonly Collider hit;
-
-        public ControllerColliderHit(Collider collider)
-        {
-            hit = collider;
-        }
-
-        public Collider collider { get { return hit; } }
+        public Collider collider { get; private set; }
     }
 
     // The only thing a ray can hit is the flat ground at y = 0 (standing in for the level's terrain).

@@ -141,7 +141,7 @@ namespace UnityEngine
         public int layer { get; set; }
         public string tag { get { return tagName; } set { tagName = value; } }
         public bool activeSelf { get { return selfActive; } }
-        public bool activeInHierarchy { get { return selfActive && (tr.parentT == null || tr.parentT.go.activeInHierarchy); } }
+        internal bool activeInHierarchy { get { return selfActive && (tr.parentT == null || tr.parentT.go.activeInHierarchy); } }
         internal bool InScene { get { return !tr.Root.go.isAsset; } }
         // Live objects get messages.
         internal bool Live { get { return !destroyed && activeInHierarchy && InScene; } }
@@ -391,8 +391,6 @@ namespace UnityEngine
             get { return parentT; }
             set { Engine.SetParent(this, value); }
         }
-
-        public int childCount { get { return children.Count; } }
 
         public Transform GetChild(int index)
         {
