@@ -26,6 +26,8 @@ public class AIBossKuLouLong :AIBase {
 			return null;
 
 		Character target = me.GetTarget();
+		if (target == null)
+			return null;
 		Vector3 direction = target.getRealPosition() - me.getRealPosition();
 		float distance = direction.magnitude;
 		direction.Normalize();
@@ -43,7 +45,7 @@ public class AIBossKuLouLong :AIBase {
 				currentSkill = Utility.Probability(0.5f) ? skillSwoop : skillpoison;
     		} else if (distance < skillAttack.range) {
 				currentSkill = Utility.Probability(0.5f) ? skillBite : skillAttack;
-			} else if (distance > skillSwoop.range) {
+			} else {
 				moveDistance = skillSwoop.range;
 			}
 		} else if (currentRate < 0.60f) {
@@ -51,7 +53,7 @@ public class AIBossKuLouLong :AIBase {
 				currentSkill = skillSwoop;
 			} else if (distance < skillAttack.range) {
 				currentSkill = Utility.Probability(0.5f) ? skillBite : skillAttack;
-			} else if (distance > skillSwoop.range) {
+			} else {
 				moveDistance = skillSwoop.range;
 			}
 		} else if (currentRate < 0.80f) {

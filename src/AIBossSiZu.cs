@@ -60,6 +60,10 @@ public class AIBossSiZu : AIBase
         }
 
         Character targetChar = me.GetTarget();
+        if (targetChar == null)
+        {
+            return null;
+        }
 
         UnityEngine.Vector3 disVec = (targetChar.getRealPosition() - me.getRealPosition());
         float distance = disVec.magnitude;

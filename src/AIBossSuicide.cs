@@ -59,6 +59,10 @@ public class AIBossSuicide : AIBase
         }
 
         Character targetChar = me.GetTarget();
+        if (targetChar == null)
+        {
+            return null;
+        }
 
         UnityEngine.Vector3 disVec = (targetChar.getRealPosition() - me.getRealPosition());
         float distance = disVec.magnitude;

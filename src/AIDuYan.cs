@@ -29,6 +29,8 @@ public class AIDuYan :AIBase {
 			return null;
 		
 		Character target = me.GetTarget();
+		if (target == null)
+			return null;
 		Vector3 direction = target.getRealPosition() - me.getRealPosition();
 		float distance = direction.magnitude;
 		direction.Normalize();

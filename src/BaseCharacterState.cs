@@ -269,6 +269,8 @@ public class DeathState : BaseCharacterState
         }
         else
         {
+            // No dead body is shown: the ragdoll flies, and release restores it.
+            mCutBody = false;
             mCharacter.BeFly(mForcePos, mImpulse);
         }
     }
@@ -303,7 +305,7 @@ public class DeathState : BaseCharacterState
 
     /// <summary>
     /// RestoreBeFly runs only when the ragdoll was launched, which is every case except a cut
-    /// death.
+    /// death that showed a dead body.
     /// </summary>
     public override void release()
     {

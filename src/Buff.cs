@@ -65,9 +65,9 @@ public class Buff {
                 this.particleGo.SetActive(true);
                 particleGo.transform.parent = this.Me.transform;
                 particleGo.transform.localRotation = Quaternion.identity;
-                // The particle's local height is half the top of the collider's world bounds, so a
-                // top at y 2 places it at 1.
-                float bottom = this.Me.collider.bounds.max.y*0.5f;
+                // The particle's local height is half the collider's top above the character, so a
+                // top 2 above the feet places it at 1.
+                float bottom = (this.Me.collider.bounds.max.y - this.Me.transform.position.y)*0.5f;
                 particleGo.transform.localPosition = new Vector3(0, bottom, 0);
 
             }

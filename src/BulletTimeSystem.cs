@@ -89,8 +89,12 @@ public class BulletTimeSystem
             lastTickTime = Time.realtimeSinceStartup;
             TimeEnergy -= costTime;
             UpdateUI();
+            if (TimeEnergy <= 0 || PlayerManager.Instance.CurrentPlayer == null)
+            {
+                Stop();
+            }
             //主角跑的是另外动画
-            if (PlayerManager.Instance.CurrentPlayer.Animator.GetBool("Run"))
+            else if (PlayerManager.Instance.CurrentPlayer.Animator.GetBool("Run"))
             {
                 // A running player gets NormalInverBulletTimeScale (1 / 0.15, about 6.67) instead
                 // of 5, so the run animation plays faster than the others.
@@ -98,10 +102,6 @@ public class BulletTimeSystem
             }
             else
                 PlayerManager.Instance.CurrentPlayer.Animator.speed = InverBulletTimeScale;
-            if (TimeEnergy <= 0 || PlayerManager.Instance.CurrentPlayer == null)
-            {
-                Stop();
-            }
 
             if (SceneCamera.Instance.getZoom()!=zoomTarget)
             {
@@ -114,9 +114,10 @@ public class BulletTimeSystem
 
     public void AddDefaultEnergy()
     {
-        // The cap is checked only on entry, so energy can pass MaxEnergy: at 9, adding 2 gives 11.
+        // Energy stops at MaxEnergy: at 9, adding 2 gives 10.
         if (TimeEnergy >= MaxEnergy) return;
         TimeEnergy += 2;
+        if (TimeEnergy > MaxEnergy) TimeEnergy = MaxEnergy;
         uiScript.AddEngery(TimeEnergy);
     }
 
@@ -124,6 +125,7 @@ public class BulletTimeSystem
     {
         if (TimeEnergy >= MaxEnergy) return;
         TimeEnergy += MaxEnergy * percent;
+        if (TimeEnergy > MaxEnergy) TimeEnergy = MaxEnergy;
         uiScript.AddEngery(TimeEnergy);
     }
 

@@ -312,7 +312,7 @@ public class CommandSkill : CommandBase {
 
                 ShowWithEnemy(go, Me.GetTarget());
 
-                if (go.transform.GetChild(0) != null)
+                if (go.transform.childCount > 0)
                 {
                     SkillSpell childInfo = go.transform.GetChild(0).gameObject.addComponent<SkillSpell>();
                     childInfo.SkillCfg = skillInfo;

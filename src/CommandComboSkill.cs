@@ -118,7 +118,7 @@ public class CommandComboSkill : CommandBase {
 	public override void Release() {
 		if(isEnterRelease && !string.IsNullOrEmpty(releaseName)) {
 			Me.Animator.SetBool(releaseName, false);
-		}  else {
+		}  else if (!isEnterRelease) {
 			skillCmd.Release();
 		}
 

@@ -14,9 +14,9 @@ public class CommandMoveTo : CommandBase {
         this.targetPosition = targetPos;
 
         float dist = (targetPos - me.transform.position).magnitude;
-        // The timeout is the travel time at the current speed: 10 units at speed 5 gives 2
-        // seconds.
-        this.MoveTimeOut = dist / me.GetSpeed();
+        // The timeout is the travel time at the current speed and 2 seconds more for turns and
+        // starting: 10 units at speed 5 gives 4 seconds.
+        this.MoveTimeOut += dist / me.GetSpeed();
     }
 
     public override bool EnableBreak() {

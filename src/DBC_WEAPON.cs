@@ -220,13 +220,13 @@ public class DBC_WEAPON
                     num += 10;
                     break;
                 case StoneType.StoneTwo:
-                    num += 15;
-                    break;
-                case StoneType.StoneThree:
                     num += 20;
                     break;
+                case StoneType.StoneThree:
+                    num += 30;
+                    break;
                 case StoneType.StoneFour:
-                    num += 25;
+                    num += 40;
                     break;
                 default:
                     break;
@@ -267,25 +267,25 @@ public class DBC_WEAPON
 
     internal float CalcHp()
     {
-        float num = (float)this.GetStoneAdd(SlotIndex.SlotOne) / 100f;
+        float num = (float)this.GetStoneAdd(SlotIndex.SlotThree) / 100f;
         return (float)this.hp + (float)this.hp * num;
     }
 
     internal float CalcMp()
     {
-        float num = (float)this.GetStoneAdd(SlotIndex.SlotTwo) / 100f;
+        float num = (float)this.GetStoneAdd(SlotIndex.SlotFour) / 100f;
         return (float)this.mp + (float)this.mp * num;
     }
 
     internal float CalcPhyAttack()
     {
-        float num = (float)this.GetStoneAdd(SlotIndex.SlotThree) / 100f;
+        float num = (float)this.GetStoneAdd(SlotIndex.SlotOne) / 100f;
         return (float)this.phyAttack + (float)this.phyAttack * num;
     }
 
     internal float CalcMagicAttack()
     {
-        float num = (float)this.GetStoneAdd(SlotIndex.SlotFour) / 100f;
+        float num = (float)this.GetStoneAdd(SlotIndex.SlotTwo) / 100f;
         return (float)this.magicAttack + (float)this.magicAttack * num;
     }
 }

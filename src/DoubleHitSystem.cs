@@ -69,12 +69,12 @@ public class DoubleHitSystem
                 p.AddHp(HpPlus);
                 break;
             case 39:
-                UIGoManager.Instance.DoubleHitColors.colors[1] = new Color(160, 32, 240);
+                UIGoManager.Instance.DoubleHitColors.colors[1] = new Color(160 / 255f, 32 / 255f, 240 / 255f);
                 HpPlus = Convert.ToInt32(p.MaxHp * 0.08f);
                 p.AddHp(HpPlus);
                 break;
             case 49:
-                UIGoManager.Instance.DoubleHitColors.colors[1] = new Color(255, 215, 0);
+                UIGoManager.Instance.DoubleHitColors.colors[1] = new Color(1f, 215 / 255f, 0);
                 HpPlus = Convert.ToInt32(p.MaxHp * 0.10f);
                 p.AddHp(HpPlus);
                 break;

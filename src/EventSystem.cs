@@ -32,14 +32,14 @@ public class CEventSystem
             // Tick counts come from the game's time system; the delayed list is served only when
             // deltStep reaches WORK_STEP.
             uint dwTickCount = GameProcedure.s_pTimeSystem.GetTickCount();
-            uint deltStep = m_dwLastTickCount - dwTickCount;
+            uint deltStep = dwTickCount - m_dwLastTickCount;
             if (deltStep >= WORK_STEP)
             {
                 m_dwLastTickCount = dwTickCount;
                 try
                 {
                     // Only the head of the delayed list is delivered here, and it leaves the list
-                    // only in the catch branch.
+                    // once delivered.
                     EVENT evt = delayEvtList[0];
                     if (evt.eventDefine.FuncNotify==null)
                     {
@@ -50,12 +50,13 @@ public class CEventSystem
                     {
                         evt.eventDefine.FuncNotify(evt.eventDefine.idEvent, evt.Params);
                     }
+                    delayEvtList.RemoveAt(0);
                 }
                 catch (Exception ex)
                 {
                     LogManager.LogError(ex.ToString());
-                    // A delayed event whose handler throws is removed, so a later Tick moves on to
-                    // the next one.
+                    // A delayed event whose handler throws is removed too, so a later Tick moves on
+                    // to the next one.
                     delayEvtList.RemoveAt(0);
                 }
             }

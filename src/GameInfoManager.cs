@@ -984,9 +984,9 @@ public class GameBagInfo
 
     public bool IsWeaponEquiped(string weaponId)
     {
-        if (weaponId == warriorWeapon.guid
-            || weaponId == wizardWeapon.guid
-            || weaponId == summonerWeapon.guid)
+        if ((warriorWeapon != null && weaponId == warriorWeapon.guid)
+            || (wizardWeapon != null && weaponId == wizardWeapon.guid)
+            || (summonerWeapon != null && weaponId == summonerWeapon.guid))
         {
             return true;
         }

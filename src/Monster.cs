@@ -379,7 +379,7 @@ public class Monster : Character {
             GameObject goldObj = Utility.createGameObject("Model/Jinbi001");
             float height = Utility.getSceneHeight(transform.position.x, transform.position.z);
             goldObj.transform.position = new Vector3(transform.position.x, height, transform.position.z);
-            int goldNum = UnityEngine.Random.Range(MonsterConfig.goldNumMin, MonsterConfig.goldNumMax);
+            int goldNum = UnityEngine.Random.Range(MonsterConfig.goldNumMin, MonsterConfig.goldNumMax + 1);
             Utility.addComponent<Gold>(goldObj).goldNum = goldNum;
             Utility.addComponent<LifeTime>(goldObj).MaxLifeTime = 30;
         }

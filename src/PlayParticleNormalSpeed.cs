@@ -23,6 +23,7 @@ public class PlayParticleNormalSpeed : MonoBehaviour
 	{
         if (!GameInfoManager.Instance.IsGameRuning())
         {
+            lastInterval = Time.realtimeSinceStartup;
             return;
         }
 
@@ -42,6 +43,16 @@ public class PlayParticleNormalSpeed : MonoBehaviour
                 foreach (AnimationState state in anim)
                 {
                     state.speed = 6.66666651f;
+                }
+            }
+        }
+        else
+        {
+            foreach (Animation anim in allAnim)
+            {
+                foreach (AnimationState state in anim)
+                {
+                    state.speed = 1f;
                 }
             }
         }

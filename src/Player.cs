@@ -731,10 +731,10 @@ public class Player : Character
 				switch(leftOrRightHand)
 				{
 					case 0:
-						particle.transform.parent = root_LeftHand.transform;
+						particle.transform.parent = go.transform;
 						break;
 					case 1:
-						particle.transform.parent = root_RightHand.transform;
+						particle.transform.parent = go.transform;
 						break;
 					default:
 						break;

@@ -93,6 +93,7 @@ public class Tower : Character
 
     void OnDestroy()
     {
+        CEventSystem.Instance.UnRegistEventHandle(GAME_EVENT_ID.GE_START_LEVEL, this.HandlerEvents);
     }
 
     public void reset(int levelhard)
@@ -112,6 +113,7 @@ public class Tower : Character
         }
 
 		mCurrentHP = towerHP;
+        alreadyShowWarning = new bool[3];
     }
 
 

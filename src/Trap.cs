@@ -33,7 +33,8 @@ public class Trap : MonoBehaviour
             accumlateTime = 0f;
 
             Character monster = other.GetComponent<Character>();
-            monster.OnSkillEnter(skill, null, gameObject.transform.position);
+            if (monster != null)
+                monster.OnSkillEnter(skill, null, gameObject.transform.position);
         }
     }
 }

@@ -934,6 +934,7 @@ public class UIMessageListener : MonoBehaviour
             DestroyImmediate(scpt.gameObject);
         }
         allWeapons.Clear();
+        currentWeaponId = string.Empty;
     }
 
     void SellWeapon()

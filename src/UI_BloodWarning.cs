@@ -52,9 +52,9 @@ public class UI_BloodWarning : MonoBehaviour
                     startShowing = true;
                     this.gameObject.SetActive(true);
                     currAlpha = 0;
+                    audio.Play();
                 }
                 baseAlpha = 1 - p / limitShowPercent;
-                audio.Play();
             }
             else
             {

@@ -25,6 +25,11 @@ public class UI_UpdateLevel : MonoBehaviour
     {
         CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_FINISH_LEVEL, this.HandlerEvents);
 	}
+
+    void OnDestroy()
+    {
+        CEventSystem.Instance.UnRegistEventHandle(GAME_EVENT_ID.GE_FINISH_LEVEL, this.HandlerEvents);
+    }
 	
 	public void HandlerEvents(GAME_EVENT_ID gameEventId, System.Collections.Generic.List<string> vParam)
 	{

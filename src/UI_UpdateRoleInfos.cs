@@ -749,7 +749,7 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 				text5,
 				"[00FF00]",
 				dBC_SKILL_CFG2.level,
-				"\n",
+				"\n[FFFFFF]",
 				text2,
 				"[00FF00]",
 				dBC_SKILL_CFG2.dmgPhysics,

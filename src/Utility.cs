@@ -59,7 +59,7 @@ public static class Utility
         Vector3 targetPosition = destPos;
 
         NavMeshPath path = new NavMeshPath();
-        return NavMesh.CalculatePath(position, targetPosition, 1, path);
+        return NavMesh.CalculatePath(position, targetPosition, 1, path) && path.status == NavMeshPathStatus.PathComplete;
 
     }
 

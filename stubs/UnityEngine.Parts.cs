@@ -702,8 +702,15 @@ namespace UnityEngine
         }
     }
 
+    public enum NavMeshPathStatus
+    {
+        PathComplete
+    }
+
     public class NavMeshPath
     {
+        // The ground is open everywhere: every path is whole.
+        public NavMeshPathStatus status { get { return NavMeshPathStatus.PathComplete; } }
     }
 
     public static class NavMesh

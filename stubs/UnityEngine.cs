@@ -392,6 +392,11 @@ namespace UnityEngine
             set { Engine.SetParent(this, value); }
         }
 
+        public int childCount
+        {
+            get { return children.Count; }
+        }
+
         public Transform GetChild(int index)
         {
             if (index < 0 || index >= children.Count) throw new IndexOutOfRangeException("Transform child out of bounds");

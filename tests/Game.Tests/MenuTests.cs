@@ -68,6 +68,12 @@ public class MenuTests
             Assert.Equal(4, GameInfoManager.Instance.Infos.BloodBottle);
             Assert.Equal(3, GameInfoManager.Instance.Bags.allWeapons.Count);
             Assert.NotNull(GameObject.Find("A_0_0_1"));
+
+            // A save whose summoner's weapon is not in the bag: the bag still shows every weapon.
+            PlayerPrefs.SetString("sCurrentWeapon", "gone");
+            GameHost.Command("UIRoot ClickLoadGame");
+            GameHost.Command("UIRoot ShowBagManager");
+            Assert.Equal(3, UI.BagWeaponGrid.gameObject.GetComponentsInChildren<UpdateWeaponInfo>().Length);
         }, prefs);
     }
 

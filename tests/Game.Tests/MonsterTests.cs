@@ -105,6 +105,9 @@ public class MonsterTests
                 Assert.Matches("^" + string.Join(" ", row.Skip(1)) + "$", Next(far) + " " + Next(near) + " " + Next(low[ai]));
             }
             Assert.Equal(1, low[1].CurrentHP);
+            // A boss turned to fight for the hero, with no monster near, waits.
+            foreach (int id in new[] { 5, 6, 7, 8, 9 })
+                Assert.Equal("null", Next(MonsterGenerator.Instance.newNPC(id, new Vector3(100, 0, 100), AttackTargetType.MONSTER)));
 
             // The summons come; the reaper casts a second after reaching the hero and is gone a second later.
             GameHost.Command("wait 2.5");
@@ -202,12 +205,12 @@ public class MonsterTests
         });
     }
 
-    // The engine's calls while the hero stands in a prop's trigger.
-    static void Stay(GameObject prop, int frames)
+    // The engine's calls while the hero (or another) stands in a prop's trigger.
+    static void Stay(GameObject prop, int frames, Collider who = null)
     {
         for (int i = 0; i < frames; i++)
         {
-            prop.SendMessage("OnTriggerStay", Hero.collider);
+            prop.SendMessage("OnTriggerStay", who ?? Hero.collider);
             Engine.Frame();
         }
     }
@@ -298,11 +301,12 @@ public class MonsterTests
             List<Monster> wave = MonsterGenerator.Instance.getAllNpc();
             Assert.Equal(2, wave.Count);
             Assert.Equal(Localization.instance.Get("LeftBox") + ": 0", LevelMessage.Instance.msgLabel.text);
-            // A trap, which has no owner, hurts who stands in it.
+            // A trap, which has no owner, hurts who stands in it; a prop in it is no one.
             GameObject trap = Prop("Trap");
             trap.AddComponent<Trap>().skill = Skill(1000);
+            Assert.Equal("", Play.Errors(() => trap.SendMessage("OnTriggerStay", barrel.collider)));
             hp = wave[0].CurrentHP;
-            trap.SendMessage("OnTriggerStay", wave[0].collider);
+            Stay(trap, 40, wave[0].collider);
             Assert.True(wave[0].CurrentHP < hp);
             foreach (Monster m in wave.ToArray())
             {

@@ -1,4 +1,6 @@
 // Test helper: the player's part, through the host's typed commands.
+using System;
+using System.IO;
 using UnityEngine;
 
 public static class Play
@@ -17,5 +19,22 @@ public static class Play
         GameHost.Command("UIRoot StartLevel");
         GameHost.Command("wait 6");
         if (UIGoManager.Instance.goHelp.activeSelf) GameHost.Command("UIRoot CloseHelpMenu");
+    }
+
+    // What the game logs as errors while the action runs.
+    public static string Errors(Action action)
+    {
+        StringWriter log = new StringWriter();
+        TextWriter oldError = Console.Error;
+        Console.SetError(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetError(oldError);
+        }
+        return log.ToString();
     }
 }

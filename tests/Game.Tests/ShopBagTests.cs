@@ -54,21 +54,13 @@ public class ShopBagTests
         {
             Play.NewGame();
             GameHost.Command("UIRoot ShowShopMenu");
-            StringWriter log = new StringWriter();
-            TextWriter oldError = Console.Error;
-            Console.SetError(log);
-            try
+            Assert.Equal(string.Empty, Play.Errors(() =>
             {
                 foreach (string buy in new[] { "BuyGold20000", "BuyGold5000", "BuyWarriorWeapon", "BuyWizardWeapon", "BuySummonerWeapon" })
                 {
                     GameHost.Command("goShopMenu " + buy);
                 }
-            }
-            finally
-            {
-                Console.SetError(oldError);
-            }
-            Assert.Equal(string.Empty, log.ToString());
+            }));
             Assert.Equal(3000, Infos.Gold);
             Assert.Equal(3, Bags.allWeapons.Count);
             Assert.StartsWith("refused", GameHost.Command("UIRoot OnBillingResult 002"));
@@ -119,6 +111,13 @@ public class ShopBagTests
             GameHost.Command("UIRoot CloseBagManager");
             Assert.False(UI.BagManagerRoot.activeSelf);
             Assert.True(UI.ShowInGameMenu.activeSelf);
+
+            // A new game from the title screen: the bag picks one of the new weapons.
+            GameHost.Command("UIRoot Return2Start");
+            GameHost.Command("UIRoot ClickStartGame");
+            GameHost.Command("UIRoot ShowBagManager");
+            GameHost.Command("UIRoot ShowWeaponStrengthWin");
+            Assert.Contains(UI.WeaponLevelUpRoot.GetComponent<UpdateEquipStrength>().weapon, Bags.allWeapons.Values);
         });
     }
 
@@ -146,12 +145,22 @@ public class ShopBagTests
             Assert.False(UI.WeaponSelStoneWin.activeSelf);
             Assert.Equal(new[] { 0, 1, -1, -1 }, sword.stoneIds);
             Assert.Equal(0, Infos.StoneLv1);
+            // The second socket's 10% goes on magic, as the description shows.
+            Assert.Contains("Magic:12[00FF00]+1.2", UI.WeaponLevelUpRoot.GetComponent<UpdateEquipStrength>().propDesc.text);
 
             GameHost.Command("WeaponLevelUpRoot AddOrOpen3");
             GameHost.Command("WeaponLevelUpRoot AddOrOpen4");
             Assert.Equal("You need a socket stone.", Message());
             Assert.Equal(new[] { 0, 1, 0, -1 }, sword.stoneIds);
             Assert.Equal(0, Infos.OpenSlotStone);
+
+            // In a level the hero's magic has the stone's 10%, his MP none.
+            GameHost.Command("UIRoot StrengthReturn2Bag");
+            GameHost.Command("UIRoot CloseBagManager");
+            Play.StartLevel("A_0_0_1");
+            Player hero = PlayerManager.Instance.CurrentPlayer;
+            Assert.Equal(hero.Attribute.MagicAttack + 12 * 1.1f, hero.MaxMagicAttack, 3);
+            Assert.Equal(hero.Attribute.MP + 24, hero.MaxMp, 3);
         });
     }
 
