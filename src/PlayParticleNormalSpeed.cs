@@ -36,24 +36,11 @@ public class PlayParticleNormalSpeed : MonoBehaviour
             }
 		}
 
-        if (BulletTimeSystem.Instance.IsPlaying)
+        foreach (Animation anim in allAnim)
         {
-            foreach (Animation anim in allAnim)
+            foreach (AnimationState state in anim)
             {
-                foreach (AnimationState state in anim)
-                {
-                    state.speed = 6.66666651f;
-                }
-            }
-        }
-        else
-        {
-            foreach (Animation anim in allAnim)
-            {
-                foreach (AnimationState state in anim)
-                {
-                    state.speed = 1f;
-                }
+                state.speed = BulletTimeSystem.Instance.IsPlaying ? 6.66666651f : 1f;
             }
         }
 

@@ -731,8 +731,6 @@ public class Player : Character
 				switch(leftOrRightHand)
 				{
 					case 0:
-						particle.transform.parent = go.transform;
-						break;
 					case 1:
 						particle.transform.parent = go.transform;
 						break;
