@@ -57,7 +57,7 @@ namespace UnityEngine
 
         public static bool operator ==(Vector2 a, Vector2 b)
         {
-            return (a - b).SqrMagnitude() < 9.99999944E-11f;
+            return (a - b).SqrMagnitude() < 1E-05f * 1E-05f;
         }
 
         public static bool operator !=(Vector2 a, Vector2 b)
@@ -165,7 +165,7 @@ namespace UnityEngine
 
         public static bool operator ==(Vector3 a, Vector3 b)
         {
-            return (a - b).sqrMagnitude < 9.99999944E-11f;
+            return (a - b).sqrMagnitude < 1E-05f * 1E-05f;
         }
 
         public static bool operator !=(Vector3 a, Vector3 b)
