@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine, part 2: its value types (vectors, quaternions, colours, rectangles,
+// Stand-in for the Unity engine: its value types (vectors, quaternions, colours, rectangles,
 // bounds, rays) and Mathf, with real arithmetic in Unity's left-handed, y-up convention.
 using System;
 

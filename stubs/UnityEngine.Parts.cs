@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine, part 3: time, random, input, logging, application and levels, player
+// Stand-in for the Unity engine: time, random, input, logging, application and levels, player
 // prefs, resources, and the plain components (camera, renderer, audio, animation, colliders, rigid body,
 // character controller, navigation), plus AndroidJavaClass/AndroidJavaObject. Nothing is rendered, no
 // physics is simulated (the only ground is the plane y = 0), no sound is played, and every Java call does
