@@ -14,7 +14,7 @@ public class BonusSystem
 
     public void GenerateBonusBox(Vector3 pos, Quaternion rot)
     {
-        DBC.COMMON_DBC weaponDBC = DBSystem.CDataBaseSystem.Instance.GetDataBase(11);
+        DBC.COMMON_DBC weaponDBC = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_WEAPON);
         int bounsWeaponMaxId = System.Convert.ToInt32(Localization.instance.Get("BonusWeaponMaxCount"));
         int wId = UnityEngine.Random.Range(0, bounsWeaponMaxId);
 
@@ -62,7 +62,7 @@ public class BonusSystem
 
     public void AddShenQiW01()
     {
-        DBC.COMMON_DBC weaponDBC = DBSystem.CDataBaseSystem.Instance.GetDataBase(11);
+        DBC.COMMON_DBC weaponDBC = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_WEAPON);
         DBC_WEAPON weaponCfg = weaponDBC.Search_Index_EQU<DBC_WEAPON>(100);
         DBC_WEAPON weapon = new DBC_WEAPON(weaponCfg);
         GameInfoManager.Instance.Bags.AddWeapon(ref weapon);
@@ -71,7 +71,7 @@ public class BonusSystem
 
     public void AddShenQiWi01()
     {
-        DBC.COMMON_DBC weaponDBC = DBSystem.CDataBaseSystem.Instance.GetDataBase(11);
+        DBC.COMMON_DBC weaponDBC = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_WEAPON);
         DBC_WEAPON weaponCfg = weaponDBC.Search_Index_EQU<DBC_WEAPON>(101);
         DBC_WEAPON weapon = new DBC_WEAPON(weaponCfg);
         GameInfoManager.Instance.Bags.AddWeapon(ref weapon);
@@ -80,7 +80,7 @@ public class BonusSystem
 
     public void AddShenQiS01()
     {
-        DBC.COMMON_DBC weaponDBC = DBSystem.CDataBaseSystem.Instance.GetDataBase(11);
+        DBC.COMMON_DBC weaponDBC = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_WEAPON);
         DBC_WEAPON weaponCfg = weaponDBC.Search_Index_EQU<DBC_WEAPON>(102);
         DBC_WEAPON weapon = new DBC_WEAPON(weaponCfg);
         GameInfoManager.Instance.Bags.AddWeapon(ref weapon);

@@ -173,7 +173,7 @@ public class BuffManager {
         this.AddBuff(buff);
     }
     public void AddBuff(int buffId) {
-        DBC.COMMON_DBC table = DBSystem.CDataBaseSystem.Instance.GetDataBase(5);
+        DBC.COMMON_DBC table = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_BUFF_CFG);
         DBC_BUFF_CFG buffCfg = table.Search_Index_EQU<DBC_BUFF_CFG>(buffId);
         this.AddBuff(buffCfg);
     }

@@ -72,7 +72,7 @@ public class BuffPool : MonoBehaviour
     
     private void showBuffMessage(int buffId)
     {
-        DBC.COMMON_DBC dbc = DBSystem.CDataBaseSystem.Instance.GetDataBase(5);
+        DBC.COMMON_DBC dbc = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_BUFF_CFG);
         DBC_BUFF_CFG buff_data = dbc.Search_Index_EQU<DBC_BUFF_CFG>(buffId);
         CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_SHOW_MSG_KEY, buff_data.buffName);
     }
