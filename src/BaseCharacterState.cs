@@ -403,7 +403,7 @@ public class Floating : BaseCharacterState
         r.direction = -Vector3.up;
         RaycastHit info;
 
-        bool isHit = Physics.Raycast(r, out info, Mathf.Infinity, 1);
+        bool isHit = Physics.Raycast(r, out info, Mathf.Infinity, LayerManager.DefaultLayerMask);
         if (!isHit)
         {
             Finish = true;

@@ -724,7 +724,7 @@ public class Character : MonoBehaviour
                 joint.isKinematic = !enable;
                 joint.gameObject.collider.enabled = enable;
                 //设置为角色层
-                joint.gameObject.layer = 17;
+                joint.gameObject.layer = LayerManager.RagDoll;
             }
         }
 

@@ -250,11 +250,11 @@ public class CommandSkill : CommandBase {
 
 			flyDir.y = 0;
 			go.transform.rotation = Quaternion.LookRotation(flyDir);
-			if(go.layer != (int)LayerManager.AttackAll) {
-				if(Me.gameObject.layer == (int)LayerManager.PlayerLayer) {
-					go.layer = (int)LayerManager.AttackMonster;
-				} else if(Me.gameObject.layer == (int)LayerManager.MonsterLayer) {
-					go.layer = (int)LayerManager.AttackPlayer;
+			if(go.layer != LayerManager.AttackAll) {
+				if(Me.gameObject.layer == LayerManager.PlayerLayer) {
+					go.layer = LayerManager.AttackMonster;
+				} else if(Me.gameObject.layer == LayerManager.MonsterLayer) {
+					go.layer = LayerManager.AttackPlayer;
 				}
 			}
 
