@@ -65,7 +65,7 @@ public class AIBossKuLouLong :AIBase {
 		} else {
 			if (distance < skillAttack.range) {
 
-				currentSkill = skillAttack;;
+				currentSkill = skillAttack;
 			} else {
 				moveDistance = skillAttack.range;
 			}

@@ -133,7 +133,7 @@ public class AIBossSiZu : AIBase
         {
             // Reached only when the target is out of melee reach, so forwardPos holds the melee
             // range and the move target lies 0.1 inside it.
-            return new CommandMove((Character)me, forwardPos - 0.1f);
+            return new CommandMove(me, forwardPos - 0.1f);
         }
     }
 }

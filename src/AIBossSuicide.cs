@@ -80,11 +80,10 @@ public class AIBossSuicide : AIBase
                 var go = GameGoManager.Instance.GetParticleByName(SkillParticle.particle1Name);
                 if (go != null)
                 {
-                    var prefab = go;
-                    prefab.transform.position = monster.getRealPosition() + new Vector3(0, 0.1f, 0);
-                    prefab.transform.rotation = Quaternion.identity;
-                    prefab.SetActive(true);
-                    var spell = prefab.addComponent<SkillSpell>();
+                    go.transform.position = monster.getRealPosition() + new Vector3(0, 0.1f, 0);
+                    go.transform.rotation = Quaternion.identity;
+                    go.SetActive(true);
+                    var spell = go.addComponent<SkillSpell>();
                     spell.SkillCfg = skillSuicide;
                     spell.Owner = me;
                 }

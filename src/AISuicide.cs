@@ -75,7 +75,7 @@ public class AISuicide : AIBase
         }
         // Reached only when no skill is in range; with an empty skill list the move target stays
         // 0.
-        return new CommandMove((Character)me, nextMoveTargetPos);
+        return new CommandMove(me, nextMoveTargetPos);
     }
     DBC_SKILL_CFG skillAttack;
     /// <summary>

@@ -241,10 +241,9 @@ public class CommandSkill : CommandBase {
 
 	internal void Spell(DBC_SKILL_CFG skillInfo, Vector3 flyDir, Vector3 myPos)
 	{
-		GameObject bullet = GameGoManager.Instance.GetParticleByName (SkillParticle.particle1Name);
+		GameObject go = GameGoManager.Instance.GetParticleByName (SkillParticle.particle1Name);
 		
-		if(bullet != null) {
-			GameObject go = bullet;
+		if(go != null) {
 			go.transform.position = myPos + new Vector3(0, 0.1f, 0);
 			go.SetActive(true);
 
