@@ -14,9 +14,9 @@ public class BaseCharacterState
     /// <summary>
     /// Stores the character that every hook acts on.
     /// </summary>
-    public BaseCharacterState(Character state)
+    public BaseCharacterState(Character chara)
     {
-        mCharacter = state;
+        mCharacter = chara;
     }
 
     public bool Finish

@@ -27,12 +27,12 @@ public class BonusSystem
         weapon.phyAttack = UnityEngine.Random.Range(10,weapon.phyAttack);
         weapon.magicAttack = UnityEngine.Random.Range(10, weapon.magicAttack);
 
-        int guAngleRange = UnityEngine.Random.Range(0, 100);
-        if (guAngleRange <= 10)
+        int growUpRoll = UnityEngine.Random.Range(0, 100);
+        if (growUpRoll <= 10)
         {
             weapon.growUpPoint = UnityEngine.Random.Range(1.4f, 1.5f);
         }
-        else if (guAngleRange <= 30)
+        else if (growUpRoll <= 30)
         {
             weapon.growUpPoint =UnityEngine.Random.Range(1.2f,1.4f);
         }
