@@ -94,7 +94,7 @@ public class CommandWizardRoll : CommandBase {
                 // the character 1 unit short, so a wall 5 units ahead moves it about 4; with no
                 // hit it moves the full 8.
                 if (Physics.Raycast(Me.gameObject.transform.position + new Vector3(0, 0.1f, 0),
-                    Me.gameObject.transform.forward, out hit, RollDistance, 1)) {
+                    Me.gameObject.transform.forward, out hit, RollDistance, LayerManager.DefaultLayerMask)) {
                     Me.gameObject.transform.position = hit.point - Me.gameObject.transform.forward * 1f;
 
                 }

@@ -35,7 +35,7 @@ public class Damager : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other)
 	{
-		if(other.gameObject.layer == 13)
+		if(other.gameObject.layer == LayerManager.AttackMonster)
 		{
 			enableRigidbody(true);
 			

@@ -100,7 +100,7 @@ public class GameGoManager
         Rigidbody[] bodys = dead.GetComponentsInChildren<Rigidbody>();
         foreach(Rigidbody b in bodys)
         {
-            b.gameObject.layer = 15;
+            b.gameObject.layer = LayerManager.DeadBody;
             // Blood is added to a body only when the monster config's blood value is positive.
             if (cfg.blood > 0)
             {

@@ -19,7 +19,7 @@ public class GenerateBlood : MonoBehaviour {
         GameObject hitObj = contact.otherCollider.gameObject;
         int layer = hitObj.layer;
         
-        if (layer != 0) {
+        if (layer != LayerManager.DefaultLayer) {
             return;
         }
 

@@ -6,7 +6,7 @@ public class HitRagdoll : MonoBehaviour
     float stayTime = 0;
     void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.layer == 13 && other.enabled && Parent is Monster && !Parent.IsDead())
+        if (other.gameObject.layer == LayerManager.AttackMonster && other.enabled && Parent is Monster && !Parent.IsDead())
         {
             if (other.gameObject.tag.Equals("Weapon"))
             {
@@ -44,7 +44,7 @@ public class HitRagdoll : MonoBehaviour
         bool flag = false;
         foreach (ContactPoint contact in collision.contacts)
         {
-            if (contact.otherCollider.gameObject.layer == 0)
+            if (contact.otherCollider.gameObject.layer == LayerManager.DefaultLayer)
             {
                 flag = true;
                 stayTime += TimeSystem.Instance.GetDeltaTime();

@@ -542,9 +542,9 @@ public class Monster : Character {
     }
 
     private void Betray() {
-        gameObject.layer = 9;
+        gameObject.layer = LayerManager.PlayerLayer;
         foreach (Weapon weapon in mWeaponList) {
-            weapon.gameObject.layer = 13;
+            weapon.gameObject.layer = LayerManager.AttackMonster;
         }
         addBetrayEffect();
         mHateValueList.Clear();
