@@ -172,31 +172,31 @@ public class Monster : Character {
     }
 
     private void readMonsterData() {
-        DBC.COMMON_DBC testDBC = CDataBaseSystem.Instance.GetDataBase(1);
-        MonsterConfig = testDBC.Search_Index_EQU<DBC_MONSTER_CFG>(MonsterId);
+        DBC.COMMON_DBC monsterTable = CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_MONSTER_CFG);
+        MonsterConfig = monsterTable.Search_Index_EQU<DBC_MONSTER_CFG>(MonsterId);
 
         CurrentHP = MonsterConfig.hp;
     }
 
     private void readMonsterSkillData() {
         allSkills = new List<DBC_SKILL_CFG>();
-        DBC.COMMON_DBC testDBC = CDataBaseSystem.Instance.GetDataBase(3);
+        DBC.COMMON_DBC skillTable = CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG);
         if (MonsterConfig.skill1 != -1) {
-            DBC_SKILL_CFG skillConfig = testDBC.Search_Index_EQU<DBC_SKILL_CFG>(MonsterConfig.skill1);
+            DBC_SKILL_CFG skillConfig = skillTable.Search_Index_EQU<DBC_SKILL_CFG>(MonsterConfig.skill1);
             if (skillConfig != null) {
                 allSkills.Add(skillConfig);
                 Skill1 = skillConfig;
             }
         }
         if (MonsterConfig.skill2 != -1) {
-            DBC_SKILL_CFG skillConfig = testDBC.Search_Index_EQU<DBC_SKILL_CFG>(MonsterConfig.skill2);
+            DBC_SKILL_CFG skillConfig = skillTable.Search_Index_EQU<DBC_SKILL_CFG>(MonsterConfig.skill2);
             if (skillConfig != null) {
                 allSkills.Add(skillConfig);
                 Skill2 = skillConfig;
             }
         }
         if (MonsterConfig.skillSpecial != -1) {
-            DBC_SKILL_CFG skillConfig = testDBC.Search_Index_EQU<DBC_SKILL_CFG>(MonsterConfig.skillSpecial);
+            DBC_SKILL_CFG skillConfig = skillTable.Search_Index_EQU<DBC_SKILL_CFG>(MonsterConfig.skillSpecial);
             if (skillConfig != null) {
                 SkillSpecial = skillConfig;
                 allSkills.Add(skillConfig);
@@ -486,8 +486,7 @@ public class Monster : Character {
             case AttackTargetType.PLAYER:
                 return PlayerManager.Instance.CurrentPlayer;
             case AttackTargetType.MONSTER:
-                Monster m = MonsterGenerator.Instance.getRandomMonster(transform.position, 10);
-                return m;
+                return MonsterGenerator.Instance.getRandomMonster(transform.position, 10);
             default:
                 return null;
         }
