@@ -72,15 +72,15 @@ public class AIAttack : AIBase
         if (currentSkill == null)
         {
             DBC_SKILL_CFG skillRandom = monster.getRandomSkill();
-            float hpPercther = monster.GetCurrHpPer();
+            float hpPercent = monster.GetCurrHpPer();
             if (monster.SkillSpecial != null)
             {
                 // Either path updates lastHPPercent, so the drop is always measured from the last
                 // time the special skill was picked.
-                if (lastHPPercent - hpPercther > specialSkillHpPercent || Utility.Probability(0.1f))
+                if (lastHPPercent - hpPercent > specialSkillHpPercent || Utility.Probability(0.1f))
                 {
                     // 释放 特殊技能 
-                    lastHPPercent = hpPercther;
+                    lastHPPercent = hpPercent;
                     skillRandom = monster.SkillSpecial;
                 }
             }

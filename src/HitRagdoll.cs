@@ -41,25 +41,25 @@ public class HitRagdoll : MonoBehaviour
     }
     void OnCollisionStay(Collision collision)
     {       
-        bool flag = false;
+        bool onGround = false;
         foreach (ContactPoint contact in collision.contacts)
         {
             if (contact.otherCollider.gameObject.layer == LayerManager.DefaultLayer)
             {
-                flag = true;
+                onGround = true;
                 stayTime += TimeSystem.Instance.GetDeltaTime();
                 break;
             }
         }
-        if (flag && stayTime > 1f)
+        if (onGround && stayTime > 1f)
         {
             CommandBase cmd = Parent.aiManager.GetCurrentCmd();
             if (cmd is CommandState && !cmd.Finish)
             {
-                CommandState cmd_1 = (CommandState)cmd;
-                if (cmd_1.state is Floating)
+                CommandState stateCmd = (CommandState)cmd;
+                if (stateCmd.state is Floating)
                 {
-                    cmd_1.state.Finish = true;
+                    stateCmd.state.Finish = true;
                 }
             }
         }
