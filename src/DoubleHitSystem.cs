@@ -10,7 +10,7 @@ using UnityEngine;
 
 public class DoubleHitSystem
 {
-    private int maxHitTime;
+    private int hitCount;
     private float lastHitTime;
     private float keepTime = 5.0f;
     public static readonly DoubleHitSystem Instance = new DoubleHitSystem();
@@ -29,24 +29,24 @@ public class DoubleHitSystem
     {
         // Rewards are keyed on the count before it is incremented, so case 9 fires on the tenth
         // hit.
-        DealHitEvent(maxHitTime);
+        DealHitEvent(hitCount);
         lastHitTime = TimeSystem.Instance.GetTimeNow();
-        maxHitTime++;
+        hitCount++;
         UpdateUI();
-        UIGoManager.Instance.DoubleHitNum.text = maxHitTime + " Hits";
+        UIGoManager.Instance.DoubleHitNum.text = hitCount + " Hits";
         UIGoManager.Instance.DoubleHitAnim.Play();
-        RatingSystem.Instance.ChangeMaxDoubleHit((uint)maxHitTime);
+        RatingSystem.Instance.ChangeMaxDoubleHit((uint)hitCount);
     }
 
     /// <summary>
     /// Worked example: with MaxHp 1000, the tenth hit heals Convert.ToInt32(50f) = 50 and the
     /// fiftieth heals 100; Convert.ToInt32 rounds halves to the nearest even number.
     /// </summary>
-    private void DealHitEvent(int maxHitTime)
+    private void DealHitEvent(int hitCount)
     {
         int HpPlus = 0;
         Player p = PlayerManager.Instance.CurrentPlayer;
-        switch (maxHitTime)
+        switch (hitCount)
         {
             case 0:
                 // Case 0 is the first hit of a combo, which shows the combo root that ReSetUI hid.
@@ -97,14 +97,14 @@ public class DoubleHitSystem
         // first hit.
         if (lastHitTime <= 0)
             return;
-        float timeLeft = TimeSystem.Instance.GetTimeNow() - lastHitTime;
-        if ( timeLeft >= keepTime)
+        float elapsed = TimeSystem.Instance.GetTimeNow() - lastHitTime;
+        if ( elapsed >= keepTime)
         {
             BreakHit();
             return;
         }
         // For example, 2 seconds after a hit with keepTime 5, the slider shows 1 - 2/5 = 0.6.
-        float p = 1 - timeLeft / keepTime;
+        float p = 1 - elapsed / keepTime;
         UIGoManager.Instance.DoubleHitSlider.sliderValue = p;
     }
 
@@ -115,7 +115,7 @@ public class DoubleHitSystem
 
     public void Clear()
     {
-        maxHitTime = 0;
+        hitCount = 0;
         lastHitTime = 0;
         ReSetUI();
     }
