@@ -120,20 +120,20 @@ public class CEventSystem
     }
 
     //推送事件
-    public void PushEvent(GAME_EVENT_ID gAME_EVENT_ID, List<string> vParam)
+    public void PushEvent(GAME_EVENT_ID eventId, List<string> vParam)
     {
         //调用键值之前，检查该辑对象是否包含指定的键
-        if (allEventHandlers.ContainsKey(gAME_EVENT_ID))
+        if (allEventHandlers.ContainsKey(eventId))
         {
             // Each push makes a new EVENT but shares the id's EVENT_DEFINE. Because FuncNotify is
             // read at Tick time, handlers registered after the push but before delivery also
             // receive the event.
             EVENT evt = new EVENT();
-            evt.eventDefine = allEventHandlers[gAME_EVENT_ID];
+            evt.eventDefine = allEventHandlers[eventId];
 
             evt.Params = vParam;
             // The definition's delayProcess flag alone decides which queue the event joins.
-            if (allEventHandlers[gAME_EVENT_ID].delayProcess != true)
+            if (allEventHandlers[eventId].delayProcess != true)
             {
                 quickEvtList.Add(evt);
             }
@@ -151,52 +151,52 @@ public class CEventSystem
 
 
     //推送事件的方式
-    public void PushEvent(GAME_EVENT_ID gAME_EVENT_ID, string sParam)
+    public void PushEvent(GAME_EVENT_ID eventId, string sParam)
     {
         List<string> l = new List<string>();
         l.Add(sParam);
 
-        PushEvent(gAME_EVENT_ID, l);
+        PushEvent(eventId, l);
     }
-    public void PushEvent(GAME_EVENT_ID gAME_EVENT_ID, string sParam1, string sParam2)
+    public void PushEvent(GAME_EVENT_ID eventId, string sParam1, string sParam2)
     {
         List<string> l = new List<string>();
         l.Add(sParam1);
         l.Add(sParam2);
-        PushEvent(gAME_EVENT_ID, l);
+        PushEvent(eventId, l);
     }
-    public void PushEvent(GAME_EVENT_ID gAME_EVENT_ID, int iParam)
+    public void PushEvent(GAME_EVENT_ID eventId, int iParam)
     {
         List<string> l = new List<string>();
         // Convert.ToString formats with the current culture, so the text of a number depends on
         // the machine's locale settings.
         l.Add(Convert.ToString(iParam));
 
-        PushEvent(gAME_EVENT_ID, l);
+        PushEvent(eventId, l);
     }
-    public void PushEvent(GAME_EVENT_ID gAME_EVENT_ID, float param)
+    public void PushEvent(GAME_EVENT_ID eventId, float param)
     {
         List<string> l = new List<string>();
         l.Add(Convert.ToString(param));
 
-        PushEvent(gAME_EVENT_ID, l);
+        PushEvent(eventId, l);
     }
-    public void PushEvent(GAME_EVENT_ID gAME_EVENT_ID, float param1,float param2,float param3)
+    public void PushEvent(GAME_EVENT_ID eventId, float param1,float param2,float param3)
     {
         List<string> l = new List<string>();
         l.Add(Convert.ToString(param1));
         l.Add(Convert.ToString(param2));
         l.Add(Convert.ToString(param3));
 
-        PushEvent(gAME_EVENT_ID, l);
+        PushEvent(eventId, l);
     }
-    public void PushEvent(GAME_EVENT_ID gAME_EVENT_ID)
+    public void PushEvent(GAME_EVENT_ID eventId)
     {
         // Passes an empty list rather than null, so handlers can read vParam.Count without a null
         // check.
         List<string> l = new List<string>();
 
-        PushEvent(gAME_EVENT_ID, l);
+        PushEvent(eventId, l);
     }
 }
 
@@ -280,16 +280,16 @@ public class EVENT_DEFINE
     }
 
     //取消事件订阅
-    public void UnRegistEvent(CEventSystem.EventHandler evtHanlder)
+    public void UnRegistEvent(CEventSystem.EventHandler evtHandler)
     {
         if (funcNotify != null)
         {
-            if (funcNotify.Contains(evtHanlder))
+            if (funcNotify.Contains(evtHandler))
             {
-                funcNotify.Remove(evtHanlder);
+                funcNotify.Remove(evtHandler);
             }
             // Removing a delegate that is not in the multicast leaves it unchanged.
-            funcHandler -= evtHanlder;
+            funcHandler -= evtHandler;
         }
     }
 }
