@@ -31,7 +31,7 @@ public class InputManager : MonoBehaviour
     public int requiredTapCount = 2;		// 判定为重置相机点击的次数
 
     // 最右侧按钮的范围
-    float btnWith = 300.0f;
+    float btnWidth = 300.0f;
     float btnHeight = 300.0f;
 
 
@@ -63,7 +63,7 @@ public class InputManager : MonoBehaviour
         // 有关相机输入的Update
         if (isControlCamera)
         {
-            DelaMoveCamera(currCamTouchPos);
+            DealMoveCamera(currCamTouchPos);
         }
     }
 
@@ -79,10 +79,10 @@ public class InputManager : MonoBehaviour
         if (Mathf.Abs(horiMove) >= IGNORE_PC_MOVE ||
             Mathf.Abs(vertMove) >= IGNORE_PC_MOVE)
         {
-            List<string> tempVector = new List<string>();
-            tempVector.Add(horiMove.ToString());
-            tempVector.Add(vertMove.ToString());
-            CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_START_MOVE, tempVector);
+            List<string> moveParams = new List<string>();
+            moveParams.Add(horiMove.ToString());
+            moveParams.Add(vertMove.ToString());
+            CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_START_MOVE, moveParams);
         }
         else
         {
@@ -243,16 +243,15 @@ public class InputManager : MonoBehaviour
         {
             if (clickCenterPos == Vector2.zero)
             {
-                Vector3 clickNGUIWorPos = UIGoManager.Instance.UI2DCamera.WorldToScreenPoint(UIGoManager.Instance.gameControlDirection.transform.position);
-                clickCenterPos = clickNGUIWorPos;
+                clickCenterPos = UIGoManager.Instance.UI2DCamera.WorldToScreenPoint(UIGoManager.Instance.gameControlDirection.transform.position);
             }
 
             // 得到摇杆的中心位置，然后将两个点连线作为新的角色移动的朝向
             Vector2 distance = fingerPos - clickCenterPos;
-            List<string> tempVector = new List<string>();
-            tempVector.Add(distance.x.ToString());
-            tempVector.Add(distance.y.ToString());
-            CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_START_MOVE, tempVector);
+            List<string> moveParams = new List<string>();
+            moveParams.Add(distance.x.ToString());
+            moveParams.Add(distance.y.ToString());
+            CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_START_MOVE, moveParams);
         }
     }
 
@@ -268,7 +267,7 @@ public class InputManager : MonoBehaviour
     }
 
     // 旋转镜头
-    void DelaMoveCamera(Vector2 currCamTouchPos)
+    void DealMoveCamera(Vector2 currCamTouchPos)
     {
         if (clickCamCenterPos != Vector2.zero)
         {
@@ -338,7 +337,7 @@ public class InputManager : MonoBehaviour
     /// <returns></returns>
     bool IsInBtnRange(Vector2 fingerPos)
     {
-        if (fingerPos.y <= btnHeight && Screen.width - fingerPos.x <= btnWith)
+        if (fingerPos.y <= btnHeight && Screen.width - fingerPos.x <= btnWidth)
         {
             return true;
         }
