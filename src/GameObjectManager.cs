@@ -22,8 +22,8 @@ public class GameObjectManager
 
     public GameObject CreateGameObject(string resPath)
     {
-        GameObject gameObject = Resources.Load(resPath) as GameObject;
-        GameObject obj = UnityEngine.Object.Instantiate(gameObject) as GameObject;
+        GameObject prefab = Resources.Load(resPath) as GameObject;
+        GameObject obj = UnityEngine.Object.Instantiate(prefab) as GameObject;
         obj.name = resPath;
         return obj;
     }
@@ -35,13 +35,13 @@ public class GameObjectManager
 
     public void Clear()
     {
-        List<string> list = new List<string>(this.mObjects.Keys);
-        foreach (string current in list)
+        List<string> keys = new List<string>(this.mObjects.Keys);
+        foreach (string key in keys)
         {
-            List<GameObject> list2 = this.mObjects[current];
-            foreach (GameObject current2 in list2)
+            List<GameObject> objects = this.mObjects[key];
+            foreach (GameObject obj in objects)
             {
-                UnityEngine.Object.Destroy(current2);
+                UnityEngine.Object.Destroy(obj);
             }
         }
         this.mObjects.Clear();
@@ -49,14 +49,14 @@ public class GameObjectManager
 
     private void resetGameObject(GameObject prefab, GameObject go)
     {
-        Rigidbody[] componentsInChildren = go.GetComponentsInChildren<Rigidbody>();
-        Rigidbody[] componentsInChildren2 = prefab.GetComponentsInChildren<Rigidbody>();
-        for (int i = 0; i < componentsInChildren.Length; i++)
+        Rigidbody[] bodies = go.GetComponentsInChildren<Rigidbody>();
+        Rigidbody[] prefabBodies = prefab.GetComponentsInChildren<Rigidbody>();
+        for (int i = 0; i < bodies.Length; i++)
         {
-            componentsInChildren[i].velocity = componentsInChildren2[i].velocity;
-            componentsInChildren[i].angularVelocity = componentsInChildren2[i].angularVelocity;
-            componentsInChildren[i].transform.localPosition = componentsInChildren2[i].transform.localPosition;
-            componentsInChildren[i].transform.localRotation = componentsInChildren2[i].transform.localRotation;
+            bodies[i].velocity = prefabBodies[i].velocity;
+            bodies[i].angularVelocity = prefabBodies[i].angularVelocity;
+            bodies[i].transform.localPosition = prefabBodies[i].transform.localPosition;
+            bodies[i].transform.localRotation = prefabBodies[i].transform.localRotation;
         }
     }
 }
