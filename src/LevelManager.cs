@@ -158,8 +158,8 @@ public class LevelManager
         currentLevelWaves = new List<DBC_LEVEL_CFG>();
         for (int count = levelConfigs.Dicts.Count, i = 0; i < count; i++)
         {
-            DBC_LEVEL_CFG waves = (DBC_LEVEL_CFG)levelConfigs.Dicts[i];
-            if (waves == null)
+            DBC_LEVEL_CFG waveCfg = (DBC_LEVEL_CFG)levelConfigs.Dicts[i];
+            if (waveCfg == null)
             {
                 count++;
                 continue;
@@ -167,9 +167,9 @@ public class LevelManager
             
             // Keeps only rows matching both the current level and the current difficulty, in table
             // order.
-            if (waves.levelId == this.CurrentLevelIndex && waves.hardType == this.CurrentLevelHard)
+            if (waveCfg.levelId == this.CurrentLevelIndex && waveCfg.hardType == this.CurrentLevelHard)
             {
-                currentLevelWaves.Add(waves);
+                currentLevelWaves.Add(waveCfg);
             }
         }
         LogManager.LogError("levelIndex:" + CurrentLevelIndex + " HardType:" + CurrentLevelHard + "count:" + this.currentLevelWaves.Count);
@@ -212,13 +212,13 @@ public class LevelManager
                 // since ClearLevelCfg, so rows with 20 and then 30 leave 30.
                 TimeForNextWave = monsterInfo.waveTime > TimeForNextWave ? monsterInfo.waveTime : TimeForNextWave;
 
-                List<string> monterInfoData = new List<string>();
-                monterInfoData.Add(monsterInfo.enemyId.ToString());
-                monterInfoData.Add(monsterInfo.posIndex.ToString());
-                monterInfoData.Add(monsterInfo.num.ToString());
+                List<string> monsterInfoData = new List<string>();
+                monsterInfoData.Add(monsterInfo.enemyId.ToString());
+                monsterInfoData.Add(monsterInfo.posIndex.ToString());
+                monsterInfoData.Add(monsterInfo.num.ToString());
 
                 // Parameters travel as strings in the order enemyId, posIndex, num.
-                CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_NEW_MONSTER, monterInfoData);
+                CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_NEW_MONSTER, monsterInfoData);
 
                 AllMonsterNum += monsterInfo.num;
                 LogManager.Log("开始刷新第" + waveIndex + "波怪物...");
@@ -243,11 +243,11 @@ public class LevelManager
         // Replaces the list instead of clearing it, so a reference taken from CurrentWaveInfo
         // earlier keeps its old rows.
         CurrentWaveInfo = new List<DBC_LEVEL_CFG>();
-        foreach (DBC_LEVEL_CFG waves in currentLevelWaves)
+        foreach (DBC_LEVEL_CFG waveCfg in currentLevelWaves)
         {
-            if (waves.waveId == waveIndex)
+            if (waveCfg.waveId == waveIndex)
             {
-                CurrentWaveInfo.Add(waves);
+                CurrentWaveInfo.Add(waveCfg);
             }
         }
         LogManager.LogError("wave index:" + waveIndex + " count:" + CurrentWaveInfo.Count);
