@@ -40,8 +40,7 @@ public class GameGoManager
 
 	public AudioClip GetAudioByName(string name)
 	{
-		AudioClip audio = GetGoByPath("Audios/" + name) as AudioClip;
-		return audio;
+		return GetGoByPath("Audios/" + name) as AudioClip;
 	}
 
 	public GameObject GetParticleByName(string name)
@@ -51,8 +50,7 @@ public class GameGoManager
 
 	public Object GetGoByPath(string path)
 	{
-		Object go = Resources.Load(path);
-		return go;
+		return Resources.Load(path);
 	}
 
     internal void GenerateBeHitEffect(Transform srcTransform)
