@@ -51,32 +51,30 @@ public class DBC_WEAPON
 
     internal int GetGold()
     {
-        float num = (float)(this.phyAttack + this.magicAttack + this.hp + this.mp) * this.growUpPoint;
-        return Convert.ToInt32(num);
+        return Convert.ToInt32((this.phyAttack + this.magicAttack + this.hp + this.mp) * this.growUpPoint);
     }
 
     public string ColorName()
     {
-        string text = string.Empty;
+        string color = string.Empty;
         switch (this.quality)
         {
             case 0:
-                text = "[FFFFFF]";
+                color = "[FFFFFF]";
                 break;
             case 1:
-                text = "[00FF7F]";
+                color = "[00FF7F]";
                 break;
             case 2:
-                text = "[6495ED]";
+                color = "[6495ED]";
                 break;
             case 3:
-                text = "[A020F0]";
+                color = "[A020F0]";
                 break;
             default:
                 break;
         }
-        string str = Localization.instance.Get(this.name);
-        return text + str;
+        return color + Localization.instance.Get(this.name);
     }
 
     internal string QualityDesc()
@@ -104,60 +102,59 @@ public class DBC_WEAPON
 
     internal string GrowPoint()
     {
-        string str = "\n";
+        string color = "\n";
         if (this.growUpPoint < 1.3)
         {
-            str += "[BEBEBE]";
+            color += "[BEBEBE]";
         }
         else if (this.growUpPoint < 1.8)
         {
-            str += "[66CDAA]";
+            color += "[66CDAA]";
         }
         else
         {
-            str += "[B22222]";
+            color += "[B22222]";
         }
-        string result = Localization.instance.Get("BagWin_Gp") + str + this.growUpPoint.ToString("F2");
-        return result;
+        return Localization.instance.Get("BagWin_Gp") + color + this.growUpPoint.ToString("F2");
     }
 
     internal string PropertyDesc()
     {
-        string text = string.Empty;
-        string str = Localization.instance.Get("RoleWin_Hp");
-        string str2 = Localization.instance.Get("RoleWin_Mp");
-        string str3 = Localization.instance.Get("RoleWin_Atn");
-        string str4 = Localization.instance.Get("RoleWin_Int");
-        text += str3;
-        text += this.phyAttack;
-        text = text + "[00FF00]+" + (float)this.phyAttack * ((float)this.GetStoneAdd(SlotIndex.SlotOne) / 100f);
-        text += "\n[FFFFFF]";
-        text += str4;
-        text += this.magicAttack;
-        text = text + "[00FF00]+" + (float)this.magicAttack * ((float)this.GetStoneAdd(SlotIndex.SlotTwo) / 100f);
-        text += "\n[FFFFFF]";
-        text += str;
-        text += this.hp;
-        text = text + "[00FF00]+" + (float)this.hp * ((float)this.GetStoneAdd(SlotIndex.SlotThree) / 100f);
-        text += "\n[FFFFFF]";
-        text += str2;
-        text += this.mp;
-        return text + "[00FF00]+" + (float)this.mp * ((float)this.GetStoneAdd(SlotIndex.SlotFour) / 100f);
+        string desc = string.Empty;
+        string hpLabel = Localization.instance.Get("RoleWin_Hp");
+        string mpLabel = Localization.instance.Get("RoleWin_Mp");
+        string atnLabel = Localization.instance.Get("RoleWin_Atn");
+        string intLabel = Localization.instance.Get("RoleWin_Int");
+        desc += atnLabel;
+        desc += this.phyAttack;
+        desc = desc + "[00FF00]+" + this.phyAttack * (this.GetStoneAdd(SlotIndex.SlotOne) / 100f);
+        desc += "\n[FFFFFF]";
+        desc += intLabel;
+        desc += this.magicAttack;
+        desc = desc + "[00FF00]+" + this.magicAttack * (this.GetStoneAdd(SlotIndex.SlotTwo) / 100f);
+        desc += "\n[FFFFFF]";
+        desc += hpLabel;
+        desc += this.hp;
+        desc = desc + "[00FF00]+" + this.hp * (this.GetStoneAdd(SlotIndex.SlotThree) / 100f);
+        desc += "\n[FFFFFF]";
+        desc += mpLabel;
+        desc += this.mp;
+        return desc + "[00FF00]+" + this.mp * (this.GetStoneAdd(SlotIndex.SlotFour) / 100f);
     }
 
     internal void AddQuality()
     {
-        this.phyAttack = Convert.ToInt32((float)this.phyAttack * this.growUpPoint);
-        this.magicAttack = Convert.ToInt32((float)this.magicAttack * this.growUpPoint);
-        this.hp = Convert.ToInt32((float)this.hp * this.growUpPoint);
-        this.mp = Convert.ToInt32((float)this.mp * this.growUpPoint);
+        this.phyAttack = Convert.ToInt32(this.phyAttack * this.growUpPoint);
+        this.magicAttack = Convert.ToInt32(this.magicAttack * this.growUpPoint);
+        this.hp = Convert.ToInt32(this.hp * this.growUpPoint);
+        this.mp = Convert.ToInt32(this.mp * this.growUpPoint);
         this.quality++;
     }
 
     internal bool IsSlotOpen(SlotIndex SelectSlotIndex)
     {
-        int num = (int)SelectSlotIndex;
-        return num < this.stoneIds.Length && this.stoneIds[num] != -1;
+        int slot = (int)SelectSlotIndex;
+        return slot < this.stoneIds.Length && this.stoneIds[slot] != -1;
     }
 
     public void AddStone(SlotIndex slotIndex, StoneType stoneId)
@@ -209,30 +206,30 @@ public class DBC_WEAPON
 
     public int GetAllStoneAdd()
     {
-        int num = 0;
-        int num2 = this.stoneIds.Length;
-        for (int i = 0; i < num2; i++)
+        int total = 0;
+        int slotCount = this.stoneIds.Length;
+        for (int i = 0; i < slotCount; i++)
         {
             StoneType stoneType = (StoneType)this.stoneIds[i];
             switch (stoneType)
             {
                 case StoneType.StoneOne:
-                    num += 10;
+                    total += 10;
                     break;
                 case StoneType.StoneTwo:
-                    num += 20;
+                    total += 20;
                     break;
                 case StoneType.StoneThree:
-                    num += 30;
+                    total += 30;
                     break;
                 case StoneType.StoneFour:
-                    num += 40;
+                    total += 40;
                     break;
                 default:
                     break;
             }
         }
-        return num;
+        return total;
     }
 
     public int GetStoneAdd(SlotIndex index)
@@ -267,25 +264,25 @@ public class DBC_WEAPON
 
     internal float CalcHp()
     {
-        float num = (float)this.GetStoneAdd(SlotIndex.SlotThree) / 100f;
-        return (float)this.hp + (float)this.hp * num;
+        float stoneRate = this.GetStoneAdd(SlotIndex.SlotThree) / 100f;
+        return this.hp + this.hp * stoneRate;
     }
 
     internal float CalcMp()
     {
-        float num = (float)this.GetStoneAdd(SlotIndex.SlotFour) / 100f;
-        return (float)this.mp + (float)this.mp * num;
+        float stoneRate = this.GetStoneAdd(SlotIndex.SlotFour) / 100f;
+        return this.mp + this.mp * stoneRate;
     }
 
     internal float CalcPhyAttack()
     {
-        float num = (float)this.GetStoneAdd(SlotIndex.SlotOne) / 100f;
-        return (float)this.phyAttack + (float)this.phyAttack * num;
+        float stoneRate = this.GetStoneAdd(SlotIndex.SlotOne) / 100f;
+        return this.phyAttack + this.phyAttack * stoneRate;
     }
 
     internal float CalcMagicAttack()
     {
-        float num = (float)this.GetStoneAdd(SlotIndex.SlotTwo) / 100f;
-        return (float)this.magicAttack + (float)this.magicAttack * num;
+        float stoneRate = this.GetStoneAdd(SlotIndex.SlotTwo) / 100f;
+        return this.magicAttack + this.magicAttack * stoneRate;
     }
 }
