@@ -24,45 +24,45 @@ public class DBC_SCENE_CONFIG
 
     public Vector3 GetPosByIndex(int index)
     {
-        Vector3 vector = Vector3.zero;
-        string[] array = new string[0];
+        Vector3 pos = Vector3.zero;
+        string[] coords = new string[0];
         switch (index)
         {
             case -1:
-                array = playerBornPos.Split(new char[]{','});
+                coords = playerBornPos.Split(new char[]{','});
                 break;
             case 0:
-                array = bornPos1.Split(new char[]{','});
+                coords = bornPos1.Split(new char[]{','});
                 break;
             case 1:
-                array = bornPos2.Split(new char[]{','});
+                coords = bornPos2.Split(new char[]{','});
                 break;
             case 2:
-                array = bornPos3.Split(new char[]{','});
+                coords = bornPos3.Split(new char[]{','});
                 break;
             case 3:
-                array = bornPos4.Split(new char[]{','});
+                coords = bornPos4.Split(new char[]{','});
                 break;
             case 4:
-                array = bornPos5.Split(new char[]{','});
+                coords = bornPos5.Split(new char[]{','});
                 break;
             case 5:
-                array = bornPos6.Split(new char[]{','});
+                coords = bornPos6.Split(new char[]{','});
                 break;
             case 6:
-                array = bornPos7.Split(new char[]{','});
+                coords = bornPos7.Split(new char[]{','});
                 break;
             case 7:
-                array = bornPos8.Split(new char[]{','});
+                coords = bornPos8.Split(new char[]{','});
                 break;
             default:
                 break;
         }
-        if (array.Length == 3)
+        if (coords.Length == 3)
         {
-            vector = new Vector3(System.Convert.ToSingle(array[0]), System.Convert.ToSingle(array[1]), System.Convert.ToSingle(array[2]));
+            pos = new Vector3(System.Convert.ToSingle(coords[0]), System.Convert.ToSingle(coords[1]), System.Convert.ToSingle(coords[2]));
         }
-        return vector;
+        return pos;
     }
 
     public Vector3 GetPlayerBornPos()
@@ -72,39 +72,39 @@ public class DBC_SCENE_CONFIG
 
     public List<Vector3> getAllBornPos()
     {
-        List<Vector3> list = new List<Vector3>();
+        List<Vector3> bornPositions = new List<Vector3>();
         if (!string.IsNullOrEmpty(this.bornPos1))
         {
-            list.Add(this.GetPosByIndex(0));
+            bornPositions.Add(this.GetPosByIndex(0));
         }
         if (!string.IsNullOrEmpty(this.bornPos2))
         {
-            list.Add(this.GetPosByIndex(1));
+            bornPositions.Add(this.GetPosByIndex(1));
         }
         if (!string.IsNullOrEmpty(this.bornPos3))
         {
-            list.Add(this.GetPosByIndex(2));
+            bornPositions.Add(this.GetPosByIndex(2));
         }
         if (!string.IsNullOrEmpty(this.bornPos4))
         {
-            list.Add(this.GetPosByIndex(3));
+            bornPositions.Add(this.GetPosByIndex(3));
         }
         if (!string.IsNullOrEmpty(this.bornPos5))
         {
-            list.Add(this.GetPosByIndex(4));
+            bornPositions.Add(this.GetPosByIndex(4));
         }
         if (!string.IsNullOrEmpty(this.bornPos6))
         {
-            list.Add(this.GetPosByIndex(5));
+            bornPositions.Add(this.GetPosByIndex(5));
         }
         if (!string.IsNullOrEmpty(this.bornPos7))
         {
-            list.Add(this.GetPosByIndex(6));
+            bornPositions.Add(this.GetPosByIndex(6));
         }
         if (!string.IsNullOrEmpty(this.bornPos8))
         {
-            list.Add(this.GetPosByIndex(7));
+            bornPositions.Add(this.GetPosByIndex(7));
         }
-        return list;
+        return bornPositions;
     }
 }
