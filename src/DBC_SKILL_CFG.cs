@@ -71,8 +71,7 @@ public class DBC_SKILL_CFG
         {
             return null;
         }
-        DBC.COMMON_DBC dataBase = DBSystem.CDataBaseSystem.Instance.GetDataBase(10);
-        DBC_PARTICLE result = dataBase.Search_Index_EQU<DBC_PARTICLE>(particleId);
-        return result;
+        DBC.COMMON_DBC dataBase = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_PARTICLE);
+        return dataBase.Search_Index_EQU<DBC_PARTICLE>(particleId);
     }
 }

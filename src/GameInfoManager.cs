@@ -207,7 +207,7 @@ public class GameInfoManager
         Infos.StartNewGame();
         Bags.Clear();
         //weapon_01 Data.
-        DBC.COMMON_DBC weapon_dbc = DBSystem.CDataBaseSystem.Instance.GetDataBase(11);
+        DBC.COMMON_DBC weapon_dbc = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_WEAPON);
         DBC_WEAPON dbc_w1, dbc_w2, dbc_w3;
         if (VersionControl.Instance.CurrentVersion == VersionControl.Version.FullOpen)
         {
