@@ -205,10 +205,10 @@ public class LoadScene : MonoBehaviour {
             temp = Resources.Load(cfgMonster.prefabPath);
         }
         monster = Instantiate(temp, trans.position, Quaternion.identity) as GameObject;
-        Transform[] trans1 = monster.GetComponentsInChildren<Transform>();
-        foreach (Transform trans2 in trans1)
+        Transform[] monsterParts = monster.GetComponentsInChildren<Transform>();
+        foreach (Transform part in monsterParts)
         {	
-            trans2.gameObject.layer = 8;	// 让怪物只被第二个摄像机照到
+            part.gameObject.layer = LayerManager.UILayer;	// 让怪物只被第二个摄像机照到
         }
         monster.transform.parent = trans.parent;
         monster.transform.localPosition = new Vector3(-250.0f, 110.0f, 0.0f);
