@@ -1011,7 +1011,7 @@ public class GameBagInfo
         DBC_WEAPON weapon = null;
         if (allWeapons.TryGetValue(wGuid, out weapon))
         {
-            if (weapon.quality < 3)
+            if (weapon.quality < Define.MaxQuality)
             {
                 if (GameInfoManager.Instance.Infos.LevelUpStone > 0)
                 {
