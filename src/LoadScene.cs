@@ -90,8 +90,7 @@ public class LoadScene : MonoBehaviour {
             int tipsCount = System.Convert.ToInt32(Localization.instance.Get("Tips_Count"));
             int randTip = Random.Range(0, tipsCount);
             string key = "Tips_" + randTip.ToString("D2");
-            string tipstr = Localization.instance.Get(key);
-            loadtips.text = tipstr;
+            loadtips.text = Localization.instance.Get(key);
         }
     }
 
