@@ -228,7 +228,7 @@ public class UIGoManager : MonoBehaviour
         Transform[] ts = model.gameObject.GetComponentsInChildren<Transform>();
         foreach (Transform t in ts)
         {
-            t.gameObject.layer = 8;
+            t.gameObject.layer = LayerManager.UILayer;
         }
         AudioListener a = model.gameObject.GetComponent<AudioListener>();
         if (a != null)

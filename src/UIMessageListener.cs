@@ -509,7 +509,7 @@ public class UIMessageListener : MonoBehaviour
     void UpdateLevelInfo(int levelIndex)
     {
         UpdateLevelStar();
-        COMMON_DBC cfg = CDataBaseSystem.Instance.GetDataBase(13);
+        COMMON_DBC cfg = CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_LEVEL_LIST);
         DBC_LEVEL_LIST lcfg = cfg.Search_Index_EQU<DBC_LEVEL_LIST>(levelId);
         UIGoManager.Instance.levelPic.spriteName = Localization.instance.Get(lcfg.scenePic);
         UIGoManager.Instance.levelName.text = Localization.instance.Get(lcfg.dicSceneName);
@@ -1016,7 +1016,7 @@ public class UIMessageListener : MonoBehaviour
     {
         if (alreadyInitialLevelList) return;
 
-        COMMON_DBC cfg = CDataBaseSystem.Instance.GetDataBase(13);
+        COMMON_DBC cfg = CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_LEVEL_LIST);
         foreach (DBC_LEVEL_LIST lcfg in  cfg.Dicts.Values)
         {
             AddNewLevel(lcfg);

@@ -678,7 +678,7 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 	{
 		this.title.text = Localization.instance.Get("RoleWin_TitleSkill");
 		this.UpdateCommon();
-		COMMON_DBC dataBase = CDataBaseSystem.Instance.GetDataBase(3);
+		COMMON_DBC dataBase = CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG);
 		int num = 1;
 		string skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.W_Skill_Crash, out num);
 		this.wCrashLv.text = skillDesc;
@@ -856,7 +856,7 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 		if (PlayerManager.Instance.wSkillChongZhuang.level < 3)
 		{
 			GameInfoManager.Instance.Infos.W_Skill_Crash++;
-			PlayerManager.Instance.wSkillChongZhuang = CDataBaseSystem.Instance.GetDataBase(3).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.W_Skill_Crash);
+			PlayerManager.Instance.wSkillChongZhuang = CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.W_Skill_Crash);
 			GameInfoManager.Instance.SaveGameInfo();
 			this.UpdateSkill();
 		}
@@ -871,7 +871,7 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 		if (PlayerManager.Instance.wSkillRotationAttack.level < 3)
 		{
 			GameInfoManager.Instance.Infos.W_Skill_Rotation++;
-			PlayerManager.Instance.wSkillRotationAttack = CDataBaseSystem.Instance.GetDataBase(3).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.W_Skill_Rotation);
+			PlayerManager.Instance.wSkillRotationAttack = CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.W_Skill_Rotation);
 			GameInfoManager.Instance.SaveGameInfo();
 			this.UpdateSkill();
 		}
@@ -886,7 +886,7 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 		if (PlayerManager.Instance.wSkillParry.level < 3)
 		{
 			GameInfoManager.Instance.Infos.W_Skill_Parry++;
-			PlayerManager.Instance.wSkillParry = CDataBaseSystem.Instance.GetDataBase(3).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.W_Skill_Parry);
+			PlayerManager.Instance.wSkillParry = CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.W_Skill_Parry);
 			GameInfoManager.Instance.SaveGameInfo();
 			this.UpdateSkill();
 		}
@@ -901,7 +901,7 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 		if (PlayerManager.Instance.wizardSkillLaser.level < 3)
 		{
 			GameInfoManager.Instance.Infos.Wi_Skill_Laser++;
-			PlayerManager.Instance.wizardSkillLaser = CDataBaseSystem.Instance.GetDataBase(3).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.Wi_Skill_Laser);
+			PlayerManager.Instance.wizardSkillLaser = CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.Wi_Skill_Laser);
 			GameInfoManager.Instance.SaveGameInfo();
 			this.UpdateSkill();
 		}
@@ -916,7 +916,7 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 		if (PlayerManager.Instance.wizardSkillIcicle.level < 3)
 		{
 			GameInfoManager.Instance.Infos.Wi_Skill_Icicle++;
-			PlayerManager.Instance.wizardSkillIcicle = CDataBaseSystem.Instance.GetDataBase(3).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.Wi_Skill_Icicle);
+			PlayerManager.Instance.wizardSkillIcicle = CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.Wi_Skill_Icicle);
 			GameInfoManager.Instance.SaveGameInfo();
 			this.UpdateSkill();
 		}
@@ -931,7 +931,7 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 		if (PlayerManager.Instance.wizardSkillFireRain.level < 3)
 		{
 			GameInfoManager.Instance.Infos.Wi_Skill_FireRain++;
-			PlayerManager.Instance.wizardSkillFireRain = CDataBaseSystem.Instance.GetDataBase(3).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.Wi_Skill_FireRain);
+			PlayerManager.Instance.wizardSkillFireRain = CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.Wi_Skill_FireRain);
 			GameInfoManager.Instance.SaveGameInfo();
 			this.UpdateSkill();
 		}
@@ -946,7 +946,7 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 		if (PlayerManager.Instance.summonerBetray.level < 3)
 		{
 			GameInfoManager.Instance.Infos.S_Skill_Betray++;
-			PlayerManager.Instance.summonerBetray = CDataBaseSystem.Instance.GetDataBase(3).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.S_Skill_Betray);
+			PlayerManager.Instance.summonerBetray = CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.S_Skill_Betray);
 			GameInfoManager.Instance.SaveGameInfo();
 			this.UpdateSkill();
 		}
@@ -961,7 +961,7 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 		if (PlayerManager.Instance.summonerCallPuppet.level < 3)
 		{
 			GameInfoManager.Instance.Infos.S_Skill_CallPuppet++;
-			PlayerManager.Instance.summonerCallPuppet = CDataBaseSystem.Instance.GetDataBase(3).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.S_Skill_CallPuppet);
+			PlayerManager.Instance.summonerCallPuppet = CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.S_Skill_CallPuppet);
 			GameInfoManager.Instance.SaveGameInfo();
 			this.UpdateSkill();
 		}
@@ -976,7 +976,7 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 		if (PlayerManager.Instance.summonerTrap.level < 3)
 		{
 			GameInfoManager.Instance.Infos.S_Skill_Trap++;
-			PlayerManager.Instance.summonerTrap = CDataBaseSystem.Instance.GetDataBase(3).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.S_Skill_Trap);
+			PlayerManager.Instance.summonerTrap = CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG).Search_Index_EQU<DBC_SKILL_CFG>(GameInfoManager.Instance.Infos.S_Skill_Trap);
 			GameInfoManager.Instance.SaveGameInfo();
 			this.UpdateSkill();
 		}
