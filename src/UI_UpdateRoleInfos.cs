@@ -204,70 +204,70 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 	{
 		this.UpdateCommon();
 		this.title.text = Localization.instance.Get("RoleWin_TitleRole");
-		string text = Localization.instance.Get("RoleWin_lv");
-		string text2 = Localization.instance.Get("RoleWin_Hp");
-		string text3 = Localization.instance.Get("RoleWin_Mp");
-		string text4 = Localization.instance.Get("RoleWin_Atn");
-		string text5 = Localization.instance.Get("RoleWin_Def");
-		string text6 = Localization.instance.Get("RoleWin_Int");
-		string text7 = Localization.instance.Get("RoleWin_Res");
+		string lvText = Localization.instance.Get("RoleWin_lv");
+		string hpText = Localization.instance.Get("RoleWin_Hp");
+		string mpText = Localization.instance.Get("RoleWin_Mp");
+		string atnText = Localization.instance.Get("RoleWin_Atn");
+		string defText = Localization.instance.Get("RoleWin_Def");
+		string intText = Localization.instance.Get("RoleWin_Int");
+		string resText = Localization.instance.Get("RoleWin_Res");
 		PlayerAttribute w_Attribute = GameInfoManager.Instance.Infos.W_Attribute;
-		this.w_lv.text = text + w_Attribute.Level;
+		this.w_lv.text = lvText + w_Attribute.Level;
 		this.w_Exp.sliderValue = (float)w_Attribute.CurrentExp / (float)w_Attribute.MaxExp;
-		this.w_hp.text = text2 + w_Attribute.HP;
-		this.w_mp.text = text3 + w_Attribute.MP;
+		this.w_hp.text = hpText + w_Attribute.HP;
+		this.w_mp.text = mpText + w_Attribute.MP;
 		this.w_attrs.text = string.Concat(new object[]
 		{
-			text4,
+			atnText,
 			w_Attribute.PhysicsAttack,
 			"\n",
-			text5,
+			defText,
 			w_Attribute.PhysicsDefence,
 			"\n",
-			text6,
+			intText,
 			w_Attribute.MagicAttack,
 			"\n",
-			text7,
+			resText,
 			w_Attribute.MagicDefence,
 			string.Empty
 		});
 		PlayerAttribute wi_Attribute = GameInfoManager.Instance.Infos.Wi_Attribute;
-		this.wi_lv.text = text + wi_Attribute.Level;
+		this.wi_lv.text = lvText + wi_Attribute.Level;
 		this.wi_Exp.sliderValue = (float)wi_Attribute.CurrentExp / (float)wi_Attribute.MaxExp;
-		this.wi_hp.text = text2 + wi_Attribute.HP;
-		this.wi_mp.text = text3 + wi_Attribute.MP;
+		this.wi_hp.text = hpText + wi_Attribute.HP;
+		this.wi_mp.text = mpText + wi_Attribute.MP;
 		this.wi_attrs.text = string.Concat(new object[]
 		{
-			text4,
+			atnText,
 			wi_Attribute.PhysicsAttack,
 			"\n",
-			text5,
+			defText,
 			wi_Attribute.PhysicsDefence,
 			"\n",
-			text6,
+			intText,
 			wi_Attribute.MagicAttack,
 			"\n",
-			text7,
+			resText,
 			wi_Attribute.MagicDefence,
 			string.Empty
 		});
 		PlayerAttribute s_Attribute = GameInfoManager.Instance.Infos.S_Attribute;
-		this.s_lv.text = text + s_Attribute.Level;
+		this.s_lv.text = lvText + s_Attribute.Level;
 		this.s_Exp.sliderValue = (float)s_Attribute.CurrentExp / (float)s_Attribute.MaxExp;
-		this.s_hp.text = text2 + s_Attribute.HP;
-		this.s_mp.text = text3 + s_Attribute.MP;
+		this.s_hp.text = hpText + s_Attribute.HP;
+		this.s_mp.text = mpText + s_Attribute.MP;
 		this.s_attrs.text = string.Concat(new object[]
 		{
-			text4,
+			atnText,
 			s_Attribute.PhysicsAttack,
 			"\n",
-			text5,
+			defText,
 			s_Attribute.PhysicsDefence,
 			"\n",
-			text6,
+			intText,
 			s_Attribute.MagicAttack,
 			"\n",
-			text7,
+			resText,
 			s_Attribute.MagicDefence,
 			string.Empty
 		});
@@ -313,28 +313,25 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 
 	private void AppendBuyGoldInfo(UILabel label, int level)
 	{
-		string text = Localization.instance.Get("Gold_Buff1");
-		string text2 = Localization.instance.Get("Gold_Buff2");
-		string text3 = Localization.instance.Get("Gold_Buff3");
-		string text4 = Localization.instance.Get("RoleWin_BuyBuffGold");
+		string gold1 = Localization.instance.Get("Gold_Buff1");
+		string gold2 = Localization.instance.Get("Gold_Buff2");
+		string gold3 = Localization.instance.Get("Gold_Buff3");
+		string buyText = Localization.instance.Get("RoleWin_BuyBuffGold");
 		switch (level)
 		{
 		case 0:
 		{
-			UILabel uILabel = label;
-			uILabel.text = uILabel.text + "\n[FFFFFF]" + text4 + "[FFD700]" + text;
+			label.text = label.text + "\n[FFFFFF]" + buyText + "[FFD700]" + gold1;
 			break;
 		}
 		case 1:
 		{
-			UILabel uILabel2 = label;
-			uILabel2.text = uILabel2.text + "\n[FFFFFF]" + text4 + "[FFD700]" + text2;
+			label.text = label.text + "\n[FFFFFF]" + buyText + "[FFD700]" + gold2;
 			break;
 		}
 		case 2:
 		{
-			UILabel uILabel3 = label;
-			uILabel3.text = uILabel3.text + "\n[FFFFFF]" + text4 + "[FFD700]" + text3;
+			label.text = label.text + "\n[FFFFFF]" + buyText + "[FFD700]" + gold3;
 			break;
 		}
 		}
@@ -345,32 +342,32 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 		this.UpdateCommon();
 		this.title.text = Localization.instance.Get("RoleWin_TitleBuff");
 		GameBaseInfo infos = GameInfoManager.Instance.Infos;
-		string text = Localization.instance.Get("RoleWin_BtnUp");
-		string text2 = Localization.instance.Get("RoleWin_BtnBuy");
+		string upText = Localization.instance.Get("RoleWin_BtnUp");
+		string buyText = Localization.instance.Get("RoleWin_BtnBuy");
 		int buffATNLevel = infos.BuffATNLevel;
 		if (buffATNLevel == 1)
 		{
-			this.atnBtnText.text = text;
+			this.atnBtnText.text = upText;
 			this.atnLv.text = Localization.instance.Get("RoleWin_BuffAtnLv1Desc");
 			this.AppendBuyGoldInfo(this.atnLv, 1);
 			this.goAtnBtn.SetActive(true);
 		}
 		else if (buffATNLevel == 2)
 		{
-			this.atnBtnText.text = text;
+			this.atnBtnText.text = upText;
 			this.atnLv.text = Localization.instance.Get("RoleWin_BuffAtnLv2Desc");
 			this.AppendBuyGoldInfo(this.atnLv, 2);
 			this.goAtnBtn.SetActive(true);
 		}
 		else if (buffATNLevel == 3)
 		{
-			this.atnBtnText.text = text;
+			this.atnBtnText.text = upText;
 			this.atnLv.text = Localization.instance.Get("RoleWin_BuffAtnLv3Desc");
 			this.goAtnBtn.SetActive(false);
 		}
 		else
 		{
-			this.atnBtnText.text = text2;
+			this.atnBtnText.text = buyText;
 			this.atnLv.text = Localization.instance.Get("RoleWin_BuffAtnLv0Desc");
 			this.AppendBuyGoldInfo(this.atnLv, 0);
 			this.goAtnBtn.SetActive(true);
@@ -378,27 +375,27 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 		int buffDefLevel = infos.BuffDefLevel;
 		if (buffDefLevel == 1)
 		{
-			this.defBtnText.text = text;
+			this.defBtnText.text = upText;
 			this.defLv.text = Localization.instance.Get("RoleWin_BuffDefLv1Desc");
 			this.AppendBuyGoldInfo(this.defLv, 1);
 			this.defBtn.SetActive(true);
 		}
 		else if (buffDefLevel == 2)
 		{
-			this.defBtnText.text = text;
+			this.defBtnText.text = upText;
 			this.defLv.text = Localization.instance.Get("RoleWin_BuffDefLv2Desc");
 			this.AppendBuyGoldInfo(this.defLv, 2);
 			this.defBtn.SetActive(true);
 		}
 		else if (buffDefLevel == 3)
 		{
-			this.defBtnText.text = text;
+			this.defBtnText.text = upText;
 			this.defLv.text = Localization.instance.Get("RoleWin_BuffDefLv3Desc");
 			this.defBtn.SetActive(false);
 		}
 		else
 		{
-			this.defBtnText.text = text2;
+			this.defBtnText.text = buyText;
 			this.defLv.text = Localization.instance.Get("RoleWin_BuffDefLv0Desc");
 			this.AppendBuyGoldInfo(this.defLv, 0);
 			this.defBtn.SetActive(true);
@@ -406,27 +403,27 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 		int buffINTLevel = infos.BuffINTLevel;
 		if (buffINTLevel == 1)
 		{
-			this.intBtnText.text = text;
+			this.intBtnText.text = upText;
 			this.intLv.text = Localization.instance.Get("RoleWin_BuffIntLv1Desc");
 			this.AppendBuyGoldInfo(this.intLv, 1);
 			this.intBtn.SetActive(true);
 		}
 		else if (buffINTLevel == 2)
 		{
-			this.intBtnText.text = text;
+			this.intBtnText.text = upText;
 			this.intLv.text = Localization.instance.Get("RoleWin_BuffIntLv2Desc");
 			this.AppendBuyGoldInfo(this.intLv, 2);
 			this.intBtn.SetActive(true);
 		}
 		else if (buffINTLevel == 3)
 		{
-			this.intBtnText.text = text;
+			this.intBtnText.text = upText;
 			this.intLv.text = Localization.instance.Get("RoleWin_BuffIntLv3Desc");
 			this.intBtn.SetActive(false);
 		}
 		else
 		{
-			this.intBtnText.text = text2;
+			this.intBtnText.text = buyText;
 			this.intLv.text = Localization.instance.Get("RoleWin_BuffIntLv0Desc");
 			this.AppendBuyGoldInfo(this.intLv, 0);
 			this.intBtn.SetActive(true);
@@ -434,27 +431,27 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 		int buffRESLevel = infos.BuffRESLevel;
 		if (buffRESLevel == 1)
 		{
-			this.resBtnText.text = text;
+			this.resBtnText.text = upText;
 			this.resLv.text = Localization.instance.Get("RoleWin_BuffResLv1Desc");
 			this.AppendBuyGoldInfo(this.resLv, 1);
 			this.resBtn.SetActive(true);
 		}
 		else if (buffRESLevel == 2)
 		{
-			this.resBtnText.text = text;
+			this.resBtnText.text = upText;
 			this.resLv.text = Localization.instance.Get("RoleWin_BuffResLv2Desc");
 			this.AppendBuyGoldInfo(this.resLv, 2);
 			this.resBtn.SetActive(true);
 		}
 		else if (buffRESLevel == 3)
 		{
-			this.resBtnText.text = text;
+			this.resBtnText.text = upText;
 			this.resLv.text = Localization.instance.Get("RoleWin_BuffResLv3Desc");
 			this.resBtn.SetActive(false);
 		}
 		else
 		{
-			this.resBtnText.text = text2;
+			this.resBtnText.text = buyText;
 			this.resLv.text = Localization.instance.Get("RoleWin_BuffResLv0Desc");
 			this.AppendBuyGoldInfo(this.resLv, 0);
 			this.resBtn.SetActive(true);
@@ -462,27 +459,27 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 		int buffBLOODLevel = infos.BuffBLOODLevel;
 		if (buffBLOODLevel == 1)
 		{
-			this.bloodBtnText.text = text;
+			this.bloodBtnText.text = upText;
 			this.bloodLv.text = Localization.instance.Get("RoleWin_BuffBloodLv1Desc");
 			this.AppendBuyGoldInfo(this.bloodLv, 1);
 			this.bloodBtn.SetActive(true);
 		}
 		else if (buffBLOODLevel == 2)
 		{
-			this.bloodBtnText.text = text;
+			this.bloodBtnText.text = upText;
 			this.bloodLv.text = Localization.instance.Get("RoleWin_BuffBloodLv2Desc");
 			this.AppendBuyGoldInfo(this.bloodLv, 2);
 			this.bloodBtn.SetActive(true);
 		}
 		else if (buffBLOODLevel == 3)
 		{
-			this.bloodBtnText.text = text;
+			this.bloodBtnText.text = upText;
 			this.bloodLv.text = Localization.instance.Get("RoleWin_BuffBloodLv3Desc");
 			this.bloodBtn.SetActive(false);
 		}
 		else
 		{
-			this.bloodBtnText.text = text2;
+			this.bloodBtnText.text = buyText;
 			this.bloodLv.text = Localization.instance.Get("RoleWin_BuffBloodLv0Desc");
 			this.AppendBuyGoldInfo(this.bloodLv, 0);
 			this.bloodBtn.SetActive(true);
@@ -490,27 +487,27 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 		int buffMANALevel = infos.BuffMANALevel;
 		if (buffMANALevel == 1)
 		{
-			this.manaBtnText.text = text;
+			this.manaBtnText.text = upText;
 			this.manaLv.text = Localization.instance.Get("RoleWin_BuffManaLv1Desc");
 			this.AppendBuyGoldInfo(this.manaLv, 1);
 			this.manaBtn.SetActive(true);
 		}
 		else if (buffMANALevel == 2)
 		{
-			this.manaBtnText.text = text;
+			this.manaBtnText.text = upText;
 			this.manaLv.text = Localization.instance.Get("RoleWin_BuffManaLv2Desc");
 			this.AppendBuyGoldInfo(this.manaLv, 2);
 			this.manaBtn.SetActive(true);
 		}
 		else if (buffMANALevel == 3)
 		{
-			this.manaBtnText.text = text;
+			this.manaBtnText.text = upText;
 			this.manaLv.text = Localization.instance.Get("RoleWin_BuffManaLv3Desc");
 			this.manaBtn.SetActive(false);
 		}
 		else
 		{
-			this.manaBtnText.text = text2;
+			this.manaBtnText.text = buyText;
 			this.manaLv.text = Localization.instance.Get("RoleWin_BuffManaLv0Desc");
 			this.AppendBuyGoldInfo(this.manaLv, 0);
 			this.manaBtn.SetActive(true);
@@ -519,45 +516,45 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 
 	private bool CheckBuffGoldEnable(int level)
 	{
-		int num = 0;
+		int cost = 0;
 		switch (level)
 		{
 		case 1:
-			num = Convert.ToInt32(Localization.instance.Get("Gold_Buff2"));
+			cost = Convert.ToInt32(Localization.instance.Get("Gold_Buff2"));
 			break;
 		case 2:
-			num = Convert.ToInt32(Localization.instance.Get("Gold_Buff3"));
+			cost = Convert.ToInt32(Localization.instance.Get("Gold_Buff3"));
 			break;
 		case 3:
 			return false;
 		default:
-			num = Convert.ToInt32(Localization.instance.Get("Gold_Buff1"));
+			cost = Convert.ToInt32(Localization.instance.Get("Gold_Buff1"));
 			break;
 		}
-		bool flag = GameInfoManager.Instance.CheckAndReduceGold(num);
-		this.error.gameObject.SetActive(!flag);
-		return flag;
+		bool paid = GameInfoManager.Instance.CheckAndReduceGold(cost);
+		this.error.gameObject.SetActive(!paid);
+		return paid;
 	}
 
 	private bool CheckSkillGoldEnable(int level)
 	{
-		int num = 0;
+		int cost = 0;
 		switch (level)
 		{
 		case 1:
-			num = Convert.ToInt32(Localization.instance.Get("Gold_Skill2"));
+			cost = Convert.ToInt32(Localization.instance.Get("Gold_Skill2"));
 			break;
 		case 2:
-			num = Convert.ToInt32(Localization.instance.Get("Gold_Skill3"));
+			cost = Convert.ToInt32(Localization.instance.Get("Gold_Skill3"));
 			break;
 		case 3:
 			return false;
 		default:
 			return false;
 		}
-		bool flag = GameInfoManager.Instance.CheckAndReduceGold(num);
-		this.error.gameObject.SetActive(!flag);
-		return flag;
+		bool paid = GameInfoManager.Instance.CheckAndReduceGold(cost);
+		this.error.gameObject.SetActive(!paid);
+		return paid;
 	}
 
 	private void SelectBuffAtn(bool isCheck)
@@ -679,100 +676,99 @@ public class UI_UpdateRoleInfos : MonoBehaviour
 		this.title.text = Localization.instance.Get("RoleWin_TitleSkill");
 		this.UpdateCommon();
 		COMMON_DBC dataBase = CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG);
-		int num = 1;
-		string skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.W_Skill_Crash, out num);
+		int skillLv = 1;
+		string skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.W_Skill_Crash, out skillLv);
 		this.wCrashLv.text = skillDesc;
-		this.wCrashBtn.SetActive(num < 3);
-		skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.W_Skill_Rotation, out num);
+		this.wCrashBtn.SetActive(skillLv < 3);
+		skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.W_Skill_Rotation, out skillLv);
 		this.wRotationLv.text = skillDesc;
-		this.wRotationBtn.SetActive(num < 3);
-		skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.W_Skill_Parry, out num);
+		this.wRotationBtn.SetActive(skillLv < 3);
+		skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.W_Skill_Parry, out skillLv);
 		this.wParryLv.text = skillDesc;
-		this.wParryBtn.SetActive(num < 3);
-		skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.Wi_Skill_Icicle, out num);
+		this.wParryBtn.SetActive(skillLv < 3);
+		skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.Wi_Skill_Icicle, out skillLv);
 		this.wiIcicleLv.text = skillDesc;
-		this.wiIcicleBtn.SetActive(num < 3);
-		skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.Wi_Skill_Laser, out num);
+		this.wiIcicleBtn.SetActive(skillLv < 3);
+		skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.Wi_Skill_Laser, out skillLv);
 		this.wiLaserLv.text = skillDesc;
-		this.wiLaserBtn.SetActive(num < 3);
-		skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.Wi_Skill_FireRain, out num);
+		this.wiLaserBtn.SetActive(skillLv < 3);
+		skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.Wi_Skill_FireRain, out skillLv);
 		this.wiFireRainLv.text = skillDesc;
-		this.wiFireRainBtn.SetActive(num < 3);
-		skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.S_Skill_CallPuppet, out num);
+		this.wiFireRainBtn.SetActive(skillLv < 3);
+		skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.S_Skill_CallPuppet, out skillLv);
 		this.sCallPuppetLv.text = skillDesc;
-		this.sCallPuppetBtn.SetActive(num < 3);
-		skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.S_Skill_Betray, out num);
+		this.sCallPuppetBtn.SetActive(skillLv < 3);
+		skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.S_Skill_Betray, out skillLv);
 		this.sBetrayLv.text = skillDesc;
-		this.sBetrayBtn.SetActive(num < 3);
-		skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.S_Skill_Trap, out num);
+		this.sBetrayBtn.SetActive(skillLv < 3);
+		skillDesc = this.GetSkillDesc(ref dataBase, GameInfoManager.Instance.Infos.S_Skill_Trap, out skillLv);
 		this.sTrapLv.text = skillDesc;
-		this.sTrapBtn.SetActive(num < 3);
+		this.sTrapBtn.SetActive(skillLv < 3);
 	}
 
 	private string GetSkillDesc(ref COMMON_DBC tempSkills, int skillId, out int skillLv)
 	{
-		DBC_SKILL_CFG dBC_SKILL_CFG = tempSkills.Search_Index_EQU<DBC_SKILL_CFG>(skillId);
-		DBC_SKILL_CFG dBC_SKILL_CFG2 = tempSkills.Search_Index_EQU<DBC_SKILL_CFG>(skillId + 1);
-		skillLv = dBC_SKILL_CFG.level;
-		string text = Localization.instance.Get("RoleWin_lv");
-		string text2 = Localization.instance.Get("RoleWin_Atn");
-		string text3 = Localization.instance.Get("RoleWin_Int");
-		string text4 = Localization.instance.Get("RoleWin_CostMana");
-		string text5 = Localization.instance.Get("RoleWin_NextLv");
-		string text6 = Localization.instance.Get("RoleWin_NeedGold");
-		string text7 = string.Concat(new object[]
+		DBC_SKILL_CFG skill = tempSkills.Search_Index_EQU<DBC_SKILL_CFG>(skillId);
+		DBC_SKILL_CFG nextSkill = tempSkills.Search_Index_EQU<DBC_SKILL_CFG>(skillId + 1);
+		skillLv = skill.level;
+		string lvText = Localization.instance.Get("RoleWin_lv");
+		string atnText = Localization.instance.Get("RoleWin_Atn");
+		string intText = Localization.instance.Get("RoleWin_Int");
+		string costManaText = Localization.instance.Get("RoleWin_CostMana");
+		string nextLvText = Localization.instance.Get("RoleWin_NextLv");
+		string needGoldText = Localization.instance.Get("RoleWin_NeedGold");
+		string desc = string.Concat(new object[]
 		{
 			"[FFFFFF]",
-			text,
+			lvText,
 			"[00FF00]",
-			dBC_SKILL_CFG.level,
+			skill.level,
 			"\n[FFFFFF]",
-			text2,
+			atnText,
 			"[00FF00]",
-			dBC_SKILL_CFG.dmgPhysics,
+			skill.dmgPhysics,
 			"\n[FFFFFF]",
-			text3,
+			intText,
 			"[00FF00]",
-			dBC_SKILL_CFG.dmgMagic,
+			skill.dmgMagic,
 			"\n[FFFFFF]",
-			text4,
+			costManaText,
 			"[00FF00]",
-			dBC_SKILL_CFG.consumeMpOnce
+			skill.consumeMpOnce
 		});
-		if (dBC_SKILL_CFG2 != null)
+		if (nextSkill != null)
 		{
-			string text8 = text7;
-			text7 = string.Concat(new object[]
+			desc = string.Concat(new object[]
 			{
-				text8,
+				desc,
 				"\n[FFFFFF]",
-				text5,
+				nextLvText,
 				"[00FF00]",
-				dBC_SKILL_CFG2.level,
+				nextSkill.level,
 				"\n[FFFFFF]",
-				text2,
+				atnText,
 				"[00FF00]",
-				dBC_SKILL_CFG2.dmgPhysics,
+				nextSkill.dmgPhysics,
 				"\n[FFFFFF]",
-				text3,
+				intText,
 				"[00FF00]",
-				dBC_SKILL_CFG2.dmgMagic,
+				nextSkill.dmgMagic,
 				"\n [FFFFFF]",
-				text4,
+				costManaText,
 				"[00FF00]",
-				dBC_SKILL_CFG2.consumeMpOnce
+				nextSkill.consumeMpOnce
 			});
 			switch (skillLv)
 			{
 			case 1:
-				text7 = text7 + "\n[FFD700]" + text6 + Localization.instance.Get("Gold_Skill2");
+				desc = desc + "\n[FFD700]" + needGoldText + Localization.instance.Get("Gold_Skill2");
 				break;
 			case 2:
-				text7 = text7 + "\n[FFD700]" + text6 + Localization.instance.Get("Gold_Skill3");
+				desc = desc + "\n[FFD700]" + needGoldText + Localization.instance.Get("Gold_Skill3");
 				break;
 			}
 		}
-		return text7;
+		return desc;
 	}
 
 	private void SelectSkillWCrash(bool isCheck)
