@@ -24,19 +24,19 @@ public class UpdateBulletTime : MonoBehaviour {
         UpdateEnergy(minEngery);
     }
 
-    public void UpdateEnergy(float minEngery)
+    public void UpdateEnergy(float energy)
     {
-        slider.sliderValue = minEngery / maxEngery;
+        slider.sliderValue = energy / maxEngery;
     }
 
-    public void AddEngery(float minEngery)
+    public void AddEngery(float energy)
     {
         if (anim != null)
         {
            anim.Play();
         }
         
-        UpdateEnergy(minEngery);
+        UpdateEnergy(energy);
     }
 
     public void ShowPlayState()
