@@ -33,32 +33,23 @@ public class UI_UpdateShop : MonoBehaviour {
     }
     public void UpdateItemInfo()
     {
-        int goldNum1 = GameInfoManager.Instance.GetGoldNum();
-        goldNum.text = goldNum1.ToString();
+        goldNum.text = GameInfoManager.Instance.GetGoldNum().ToString();
 
-        int i = GameInfoManager.Instance.GetBloodBottleNum();
-        bloodBottleNum.text = i.ToString();
+        bloodBottleNum.text = GameInfoManager.Instance.GetBloodBottleNum().ToString();
 
-        int j = GameInfoManager.Instance.GetManaBottleNum();
-        manaBottleNum.text = j.ToString();
+        manaBottleNum.text = GameInfoManager.Instance.GetManaBottleNum().ToString();
 
-        int k = GameInfoManager.Instance.GetOpenSlotNum();
-        openSlotNum.text = k.ToString();
+        openSlotNum.text = GameInfoManager.Instance.GetOpenSlotNum().ToString();
 
-        int l = GameInfoManager.Instance.GetLevelupStoneNum();
-        levelUpNum.text = l.ToString();
+        levelUpNum.text = GameInfoManager.Instance.GetLevelupStoneNum().ToString();
 
-        int m = GameInfoManager.Instance.GetAttackStone1Num();
-        attackStone1Num.text = m.ToString();
+        attackStone1Num.text = GameInfoManager.Instance.GetAttackStone1Num().ToString();
 
-        int m1 = GameInfoManager.Instance.GetAttackStone2Num();
-        attackStone2Num.text = m1.ToString();
+        attackStone2Num.text = GameInfoManager.Instance.GetAttackStone2Num().ToString();
 
-        int m2 = GameInfoManager.Instance.GetAttackStone3Num();
-        attackStone3Num.text = m2.ToString();
+        attackStone3Num.text = GameInfoManager.Instance.GetAttackStone3Num().ToString();
 
-        int m3 = GameInfoManager.Instance.GetAttackStone4Num();
-        attackStone4Num.text = m3.ToString();
+        attackStone4Num.text = GameInfoManager.Instance.GetAttackStone4Num().ToString();
         
         
 
