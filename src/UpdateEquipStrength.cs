@@ -65,43 +65,39 @@ public class UpdateEquipStrength : MonoBehaviour
 
     void UpdateSlotInfo()
     {
-        string text1 = weapon.GetSlotDesc(SlotIndex.SlotOne);
-        stone1Desc.text = text1;
+        stone1Desc.text = weapon.GetSlotDesc(SlotIndex.SlotOne);
         StoneType type1 = weapon.GetStoneType(SlotIndex.SlotOne);
         UpdateStoneInfo(stone1, type1, stone1BtnTxt, stone1Btn);
 
-        string text2 = weapon.GetSlotDesc(SlotIndex.SlotTwo);
-        stone2Desc.text = text2;
+        stone2Desc.text = weapon.GetSlotDesc(SlotIndex.SlotTwo);
         StoneType type2 = weapon.GetStoneType(SlotIndex.SlotTwo);
         UpdateStoneInfo(stone2, type2, stone2BtnTxt, stone2Btn);
 
-        string text3 = weapon.GetSlotDesc(SlotIndex.SlotThree);
-        stone3Desc.text = text3;
+        stone3Desc.text = weapon.GetSlotDesc(SlotIndex.SlotThree);
         StoneType type3 = weapon.GetStoneType(SlotIndex.SlotThree);
         UpdateStoneInfo(stone3, type3, stone3BtnTxt, stone3Btn);
 
-        string text4 = weapon.GetSlotDesc(SlotIndex.SlotFour);
-        stone4Desc.text = text4;
+        stone4Desc.text = weapon.GetSlotDesc(SlotIndex.SlotFour);
         StoneType type4 = weapon.GetStoneType(SlotIndex.SlotFour);
         UpdateStoneInfo(stone4, type4, stone4BtnTxt, stone4Btn);
     }
 
-    void UpdateStoneInfo(UISprite stone1Icon, StoneType type, UILabel text, GameObject btn)
+    void UpdateStoneInfo(UISprite stoneIcon, StoneType type, UILabel btnText, GameObject btn)
     {
         btn.SetActive(true);
 
         switch (type)
         {
             case StoneType.Closed:
-                stone1Icon.spriteName = "SlotFull";
-                text.text = Localization.instance.Get("StrengthWin_OpenSlot");
+                stoneIcon.spriteName = "SlotFull";
+                btnText.text = Localization.instance.Get("StrengthWin_OpenSlot");
                 break;
             case StoneType.Empty:
-                stone1Icon.spriteName = "SlotEmpty";
-                text.text = Localization.instance.Get("StrengthWin_AddSlot");
+                stoneIcon.spriteName = "SlotEmpty";
+                btnText.text = Localization.instance.Get("StrengthWin_AddSlot");
                 break;
             default:
-                stone1Icon.spriteName = "StrengthStone";
+                stoneIcon.spriteName = "StrengthStone";
                 btn.SetActive(false);
                 break;
         }
