@@ -35,50 +35,46 @@ public class UpdateWeaponInfo : MonoBehaviour
         {
             isEquip.gameObject.SetActive(false);
         }
-        string text1 = Localization.instance.Get("BagWin_Gp");
-        string text2 = Localization.instance.Get("BagWin_SellGold");
-        growPoint.text = text1 + "[FF0000]" + WeaponInfo.growUpPoint.ToString("F2");
+        string gpText = Localization.instance.Get("BagWin_Gp");
+        string sellText = Localization.instance.Get("BagWin_SellGold");
+        growPoint.text = gpText + "[FF0000]" + WeaponInfo.growUpPoint.ToString("F2");
         descLeft.text = WeaponInfo.PropertyDesc();
-        value.text = text2 + WeaponInfo.GetGold();
+        value.text = sellText + WeaponInfo.GetGold();
 
         UpdateSlotInfo();
     }
 
     void UpdateSlotInfo()
     {
-        string text1 = WeaponInfo.GetSlotDesc(SlotIndex.SlotOne);
-        stone1Desc.text = text1;
+        stone1Desc.text = WeaponInfo.GetSlotDesc(SlotIndex.SlotOne);
         StoneType type1 = WeaponInfo.GetStoneType(SlotIndex.SlotOne);
         UpdateStoneIcon(stone1, type1);
 
-        string text2 = WeaponInfo.GetSlotDesc(SlotIndex.SlotTwo);
-        stone2Desc.text = text2;
+        stone2Desc.text = WeaponInfo.GetSlotDesc(SlotIndex.SlotTwo);
         StoneType type2 = WeaponInfo.GetStoneType(SlotIndex.SlotTwo);
         UpdateStoneIcon(stone2, type2);
 
-        string text3 = WeaponInfo.GetSlotDesc(SlotIndex.SlotThree);
-        stone3Desc.text = text3;
+        stone3Desc.text = WeaponInfo.GetSlotDesc(SlotIndex.SlotThree);
         StoneType type3 = WeaponInfo.GetStoneType(SlotIndex.SlotThree);
         UpdateStoneIcon(stone3, type3);
 
-        string text4 = WeaponInfo.GetSlotDesc(SlotIndex.SlotFour);
-        stone4Desc.text = text4;
+        stone4Desc.text = WeaponInfo.GetSlotDesc(SlotIndex.SlotFour);
         StoneType type4 = WeaponInfo.GetStoneType(SlotIndex.SlotFour);
         UpdateStoneIcon(stone4, type4);
     }
 
-    void UpdateStoneIcon(UISprite stone1Icon, StoneType type)
+    void UpdateStoneIcon(UISprite stoneIcon, StoneType type)
     {
         switch (type)
         {
             case StoneType.Closed:
-                stone1Icon.spriteName = "SlotFull";
+                stoneIcon.spriteName = "SlotFull";
                 break;
             case StoneType.Empty:
-                stone1Icon.spriteName = "SlotEmpty";
+                stoneIcon.spriteName = "SlotEmpty";
                 break;
             default:
-                stone1Icon.spriteName = "StrengthStone";
+                stoneIcon.spriteName = "StrengthStone";
                 break;
         }
     }
