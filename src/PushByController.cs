@@ -4,7 +4,7 @@ public class PushByController : MonoBehaviour
 {
 	void OnControllerColliderHit(ControllerColliderHit hit)
 	{
-		if( hit.collider.gameObject.layer != 15 && hit.collider.gameObject.layer != 17 )
+		if( hit.collider.gameObject.layer != LayerManager.DeadBody && hit.collider.gameObject.layer != LayerManager.RagDoll )
 		{
 			return ;
 		}

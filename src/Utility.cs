@@ -30,7 +30,7 @@ public static class Utility
 
         RaycastHit hit;
 
-        bool result = Physics.Raycast(ray, out hit, float.PositiveInfinity, 1);
+        bool result = Physics.Raycast(ray, out hit, float.PositiveInfinity, LayerManager.DefaultLayerMask);
         if (result)
         {
             height = hit.point.y;
@@ -75,7 +75,7 @@ public static class Utility
 
         RaycastHit hit;
 
-        bool result = Physics.Raycast(ray, out hit, float.PositiveInfinity, 1);
+        bool result = Physics.Raycast(ray, out hit, float.PositiveInfinity, LayerManager.DefaultLayerMask);
         return result;
     }
 

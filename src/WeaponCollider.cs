@@ -54,7 +54,7 @@ public class WeaponCollider : MonoBehaviour
 
     void CheckAttack( GameObject obj )
     {
-        if( obj.layer == 13 )
+        if( obj.layer == LayerManager.AttackMonster )
         {
             attackCount ++ ;
             if ( attackCount < 4 )
