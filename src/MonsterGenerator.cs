@@ -107,8 +107,8 @@ public class MonsterGenerator {
     }
 
     private DBC_MONSTER_CFG getMonsterConfig(int monsterID) {
-        DBC.COMMON_DBC testDBC = CDataBaseSystem.Instance.GetDataBase(1);
-        DBC_MONSTER_CFG monsterCfg = testDBC.Search_Index_EQU<DBC_MONSTER_CFG>(monsterID);
+        DBC.COMMON_DBC monsterDBC = CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_MONSTER_CFG);
+        DBC_MONSTER_CFG monsterCfg = monsterDBC.Search_Index_EQU<DBC_MONSTER_CFG>(monsterID);
         return monsterCfg;
     }
 

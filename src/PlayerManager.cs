@@ -64,7 +64,7 @@ public class PlayerManager
         allAttributes[(int)PlayerType.SUMMONER] = gameinfo.S_Attribute;
 
 
-        DBC.COMMON_DBC dbSkill = DBSystem.CDataBaseSystem.Instance.GetDataBase(3);
+        DBC.COMMON_DBC dbSkill = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_SKILL_CFG);
         wSkillAttack01 = dbSkill.Search_Index_EQU<DBC_SKILL_CFG>(gameinfo.W_Skill_Common01);
         wSkillAttack02 = dbSkill.Search_Index_EQU<DBC_SKILL_CFG>(gameinfo.W_Skill_Common02);
         wSkillAttack03 = dbSkill.Search_Index_EQU<DBC_SKILL_CFG>(gameinfo.W_Skill_Common03);
@@ -110,7 +110,7 @@ public class PlayerManager
         {
             if(playerLevelConfigs == null)
             {
-                playerLevelConfigs = DBSystem.CDataBaseSystem.Instance.GetDataBase(7);
+                playerLevelConfigs = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_PlayerLevelConfig);
             }
             return playerLevelConfigs;
         }
@@ -122,7 +122,7 @@ public class PlayerManager
         {
             if (playerAttrbuteConfigs == null)
             {
-                playerAttrbuteConfigs = DBSystem.CDataBaseSystem.Instance.GetDataBase(8);
+                playerAttrbuteConfigs = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_PLAYER_ATTRIBUTE_CONFIG);
             }
             return playerAttrbuteConfigs;
         }
@@ -337,7 +337,7 @@ public class PlayerManager
 
     public void AddGlobalBuff(int buffId)
     {
-        DBC.COMMON_DBC dbc = DBSystem.CDataBaseSystem.Instance.GetDataBase(5);
+        DBC.COMMON_DBC dbc = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DataBaseStruct._DBC_BUFF_CFG);
         DBC_BUFF_CFG buffCfg = dbc.Search_Index_EQU<DBC_BUFF_CFG>(buffId);
         if (buffCfg == null)
         {
