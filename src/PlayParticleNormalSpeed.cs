@@ -40,7 +40,7 @@ public class PlayParticleNormalSpeed : MonoBehaviour
         {
             foreach (AnimationState state in anim)
             {
-                state.speed = BulletTimeSystem.Instance.IsPlaying ? 6.66666651f : 1f;
+                state.speed = BulletTimeSystem.Instance.IsPlaying ? BulletTimeSystem.NormalInverBulletTimeScale : 1f;
             }
         }
 

@@ -431,7 +431,7 @@ public class Player : Character
 	{
 		// Stores the found monster so later GetTarget calls return it; the result may be null when
 		// none qualifies.
-		currentEnemy = MonsterGenerator.Instance.findMonsterForAttack (this.transform.position, this.transform.forward, 0.7853982f); 
+		currentEnemy = MonsterGenerator.Instance.findMonsterForAttack (this.transform.position, this.transform.forward, Mathf.PI / 4); 
 		return currentEnemy;
 	}	
 	
