@@ -15,7 +15,7 @@ public static class Utility
     {
         float angle = UnityEngine.Random.Range(0f, 360f);
 
-        Vector3 dir = new Vector3((float)Mathf.Cos(angle), 0, (float)Mathf.Sin(angle));
+        Vector3 dir = new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle));
         return dir;
     }
 

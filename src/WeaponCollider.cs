@@ -168,7 +168,7 @@ public class WeaponCollider : MonoBehaviour
         int random = UnityEngine.Random.Range( 0 , 1000 ); 
         if ( random < 600 )
         {
-            int gold = UnityEngine.Random.Range( 20, (int) LevelManager.Instance.CurrentLevelIndex * 5 + 20);
+            int gold = UnityEngine.Random.Range( 20, LevelManager.Instance.CurrentLevelIndex * 5 + 20);
             GameInfoManager.Instance.Infos.Gold += gold;
             string msg = Localization.instance.Get("Msg_GetDropGold");
             CEventSystem.Instance.PushEvent( GAME_EVENT_ID.GE_SHOW_MSG_TEXT, msg + gold );
