@@ -16,8 +16,7 @@ public class MonsterTrigger : MonoBehaviour
     {
         if(box!=null)
         {
-            string text = Localization.instance.Get("LeftBox");
-            LevelMessage.Instance.SetLevelMessage(string.Concat(text, ": ", MonsterTrigerManager.instance.MaxWaveNum));
+            LevelMessage.Instance.SetLevelMessage(string.Concat(Localization.instance.Get("LeftBox"), ": ", MonsterTrigerManager.instance.MaxWaveNum));
         }
     }
 

@@ -55,11 +55,8 @@ public static class Utility
 
     public static bool CanReach(Vector3 srcPos,Vector3 destPos)
     {
-        Vector3 position = srcPos;
-        Vector3 targetPosition = destPos;
-
         NavMeshPath path = new NavMeshPath();
-        return NavMesh.CalculatePath(position, targetPosition, 1, path) && path.status == NavMeshPathStatus.PathComplete;
+        return NavMesh.CalculatePath(srcPos, destPos, 1, path) && path.status == NavMeshPathStatus.PathComplete;
 
     }
 
