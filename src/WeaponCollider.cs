@@ -130,9 +130,9 @@ public class WeaponCollider : MonoBehaviour
                 }
                 timeElapsed += TimeSystem.Instance.GetDeltaTime();
 
-                Vector3 dic = PlayerManager.Instance.CurrentPlayer.ragdollRoot.transform.position - this.transform.position;
+                Vector3 dir = PlayerManager.Instance.CurrentPlayer.ragdollRoot.transform.position - this.transform.position;
 
-                float dis = dic.magnitude;
+                float dis = dir.magnitude;
 
                 if ( dis < 0.5f )
                 {
@@ -144,8 +144,8 @@ public class WeaponCollider : MonoBehaviour
                 }
                 else
                 {
-                    dic.Normalize();
-                    this.transform.position += dic * TimeSystem.Instance.GetDeltaTime() * speed ;
+                    dir.Normalize();
+                    this.transform.position += dir * TimeSystem.Instance.GetDeltaTime() * speed ;
                 }
             }
             else if ( ( Time.realtimeSinceStartup - finishTime ) > 1 )

@@ -11,8 +11,8 @@ public class ZhiZhuWeakness : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         zhizhu = gameObject.GetComponent<Monster>();
-        Renderer[] renderer = gameObject.GetComponentsInChildren<Renderer>();
-        mainRenderer = renderer[0];
+        Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();
+        mainRenderer = renderers[0];
         normalColor = mainRenderer.material.color;
         mainRenderer.material.color = new Color(1, 0, 0, 1);
         Weakness weakness = new Weakness(zhizhu);
@@ -21,9 +21,9 @@ public class ZhiZhuWeakness : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        List<Monster> pupperList = MonsterGenerator.Instance.getPuppets(zhizhu);
+        List<Monster> puppetList = MonsterGenerator.Instance.getPuppets(zhizhu);
         timeAccumulate += TimeSystem.Instance.GetDeltaTime();
-        if (pupperList.Count > 0) {
+        if (puppetList.Count > 0) {
             
             if (timeAccumulate > 1) {
                 timeAccumulate = 0;
