@@ -118,7 +118,7 @@ public class BulletTimeSystem
         if (TimeEnergy >= MaxEnergy) return;
         TimeEnergy += 2;
         if (TimeEnergy > MaxEnergy) TimeEnergy = MaxEnergy;
-        uiScript.AddEngery(TimeEnergy);
+        uiScript.AddEnergy(TimeEnergy);
     }
 
     public void AddPercentEnergy(float percent)
@@ -126,7 +126,7 @@ public class BulletTimeSystem
         if (TimeEnergy >= MaxEnergy) return;
         TimeEnergy += MaxEnergy * percent;
         if (TimeEnergy > MaxEnergy) TimeEnergy = MaxEnergy;
-        uiScript.AddEngery(TimeEnergy);
+        uiScript.AddEnergy(TimeEnergy);
     }
 
     private void UpdateUI()

@@ -554,10 +554,10 @@ public class GameInfoManager
         return BuyBloodBottle(goldnum);
     }
 
-    public bool BuyyManaBottle()
+    public bool BuyManaBottle()
     {
         int goldnum = Convert.ToInt32(Localization.instance.Get("Gold_Mana"));
-        return BuyyManaBottle(goldnum);
+        return BuyManaBottle(goldnum);
     }
 
     internal bool BuyBloodBottle(int costGold)
@@ -571,7 +571,7 @@ public class GameInfoManager
         return false;
     }
 
-    internal bool BuyyManaBottle(int costGold)
+    internal bool BuyManaBottle(int costGold)
     {
         if (CheckAndReduceGold(costGold))
         {

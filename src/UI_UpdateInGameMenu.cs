@@ -415,7 +415,7 @@ public class UI_UpdateInGameMenu : MonoBehaviour
         }
         else
         {
-            if (!GameInfoManager.Instance.BuyyManaBottle())
+            if (!GameInfoManager.Instance.BuyManaBottle())
             {
                 CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_SHOW_MSG_KEY, "Msg_BuyManaBottleFailed");
             }

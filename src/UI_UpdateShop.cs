@@ -132,7 +132,7 @@ public class UI_UpdateShop : MonoBehaviour {
 
         if (goldNum1 >= cost)
         {
-            GameInfoManager.Instance.BuyyManaBottle(cost);
+            GameInfoManager.Instance.BuyManaBottle(cost);
             UpdateItemInfo();
         }
         else

@@ -6,8 +6,8 @@ public class UpdateBulletTime : MonoBehaviour {
     public Animation anim;
     public UILabel btnText;
 
-    float minEngery;
-    float maxEngery;
+    float minEnergy;
+    float maxEnergy;
 
     // Use this for initialization
     void Start()
@@ -16,20 +16,20 @@ public class UpdateBulletTime : MonoBehaviour {
         BulletTimeSystem.Instance.InitScript();
     }
 
-    public void Reset(float minEngery,float maxEngery)
+    public void Reset(float minEnergy,float maxEnergy)
     {
-        this.minEngery = minEngery;
-        this.maxEngery = maxEngery;
+        this.minEnergy = minEnergy;
+        this.maxEnergy = maxEnergy;
 
-        UpdateEnergy(minEngery);
+        UpdateEnergy(minEnergy);
     }
 
     public void UpdateEnergy(float energy)
     {
-        slider.sliderValue = energy / maxEngery;
+        slider.sliderValue = energy / maxEnergy;
     }
 
-    public void AddEngery(float energy)
+    public void AddEnergy(float energy)
     {
         if (anim != null)
         {
